@@ -109,7 +109,7 @@ public class StageScene
         Set(Character, "namePlate", Widget<UISprite>("NamePlate", words.transform, 1.0f, 3.0f, -0.1f));
         Set(Character, "wordsText", Widget<UILabel>("WordsText", words.transform, 3.2f, 2.6f, -0.1f));
         Set(Character, "textDispMode", GameTextData.TextDispMode.文字送り表示);
-        Set(Character, "intervalCharacterDisp", 0.02f);
+        Set(Character, "intervalCharacterDisp", 0.015f);
         Set(Character, "gameData", LoadGameData());
         Btn.wordsAdbance = Widget<UI2DSprite>("WordsAdbance", ui, 3.2f, 2.6f, -4.2f, 6.4f, 1.2f);
         Btn.wordsClose = Button("WordsClose", ui, 6.0f, 2.9f, -4.5f, Btn, "OnPressWordsClose");
@@ -157,6 +157,7 @@ public class StageScene
         // the clear screen
         var joint = Obj("Joint", ui, 0, 0, -7);
         Set(stageManager, "jointObj", joint);
+        Add<BoxCollider>(Obj("JointBG", joint.transform, 3.2f, 4.8f, 0.1f)).size = new Vector3(6.4f, 9.6f, 1);
         var stamp = Widget<UI2DSprite>("ClearStamp", joint.transform, 3.2f, 6.4f, 0);
         Animated(stamp.gameObject, "Stamp", 0.5f);
         Set(stageManager, "clearStamp", stamp);
