@@ -125,6 +125,7 @@ public class BtnManager : Singleton<BtnManager> {
     RoomObject = new GameObject[8];
     RoomPos    = new Vector3[8];
     RoomNo     = 0;
+    Session.SetInt("部屋番号", RoomNo);
     
     for(int i = 0; i < RoomObject.Length; i++)
     {
