@@ -30,6 +30,7 @@ public static partial class StageBlocks
         foreach (var name in new[] { "GoToHeroRoom", "GoToDragStore", "GoToChurch" }) Thing<SpriteRenderer>(name, s.Rooms[1]);
     }
 
+    /// <summary>An event mark by a character: a sprite with no collider, shown or hidden at the start.</summary>
     static SpriteRenderer Mark(string name, Transform room, bool shown)
     {
         var mark = Thing<SpriteRenderer>(name, room, false);
