@@ -291,7 +291,6 @@ public class Stage5 : GameManager {
 			setModeForGimmic = OnUpSerif.On;	//他テキスト描写を許可
 			Character.DisabledAdbanceBtn ();				//描写中ボタンを有効化
 			ResetConversation();
-			Character.DisableUpSerif ();
 			BtnManager.GimmicAction("UpWordTenkey", GameTextData.SoundSwitch.ON);
 			isEndGiveQuestionEvent = true;
 			return;
