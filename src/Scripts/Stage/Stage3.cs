@@ -166,6 +166,7 @@ public class Stage3 : GameManager {
 
 		SendCharacterInfo (loadCharaName, loadFace);		//立ち絵
 		Character.SetText (serif);							//テキスト
+		Character.EnableUpSerif (serif);					//アップ描写
 
 		//初回時
 		if (serifCount == 0)
