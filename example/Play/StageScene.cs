@@ -113,9 +113,9 @@ public class StageScene
         Set(Character, "gameData", LoadGameData());
         Btn.wordsAdbance = Widget<UI2DSprite>("WordsAdbance", ui, 3.2f, 2.6f, -4.2f, 6.4f, 1.2f);
         Btn.wordsClose = Button("WordsClose", ui, 6.0f, 2.9f, -4.5f, Btn, "OnPressWordsClose");
-        var wordsCollider = Obj("WordsCollider", ui, 3.2f, 6.0f, -3);
+        var wordsCollider = Obj("WordsCollider", ui, 3.2f, 2.6f, -3);
         var blocker = Add<BoxCollider>(wordsCollider);
-        blocker.size = new Vector3(6.4f, 5.6f, 1);
+        blocker.size = new Vector3(6.4f, 1.2f, 1);
         blocker.enabled = false;
 
         // the menu and the hint

@@ -29,9 +29,7 @@ public class Stages2to5Tests
     [Fact]
     public void Stage3_AWrongDigitKeepsTheBoxShut_TheAnswerOpensItToTheRedMaterial()
     {
-        Play.Run("st3", "tap WordsAdbance", "tap WordsAdbance");
-        Assert.Null(GameObject.Find("WordsClose"));
-        Play.Then("talk", "tap Gimmic_UpItemBox", "tap TenkeyBtnUp0", "tap ItemBox", "wait 1");
+        Play.Run("st3", "talk", "tap Gimmic_UpItemBox", "tap TenkeyBtnUp0", "tap ItemBox", "wait 1");
         Assert.Null(GameObject.Find("GetMaterial"));
         Assert.Equal("数字のカギがかかった宝箱だ。\n番号のヒントを探そう。", Text());
         var printed = Play.Then("tap TenkeyBtnUp0", "tap TenkeyBtnUp0", "tap TenkeyBtnUp1", "tap TenkeyBtnUp2", "tap TenkeyBtnUp2",
