@@ -1,0 +1,43 @@
+// The engine's part: the blocks of stages 16–20, what each stage's code reads (shared/stages/stageN.md, section 2).
+// The leftover Stage16 copies of stages 17–20 (st16questitemssitem, ItemQuestItem, HeroRoomBox) are left out:
+// nothing in their code leads there, and they would clear the stage at once.
+using System.Linq;
+using UnityEngine;
+using static Scene;
+
+public static partial class StageBlocks
+{
+    /// <summary>Stage16: the drug store's barrel (UpDragBarrel), split by the warrior; the box inside it
+    /// (UpSt16IntoBarrelBox) answers five tilts, then its chest opens on the quest item. PlayerAction reads the
+    /// accelerometer (swipe off). Picked here: the answer right, left, left, right, left (1 0 0 1 0), which the
+    /// hint memo by the barrel shows; the start room stays the back street.</summary>
+    public static void St16(StageScene s)
+    {
+        Set(s.Player, "スワイプを使うか", PlayerAction.isUseSwipe.使用しない);
+        Thing<SpriteRenderer>("GoToDragStore", s.Rooms[1]);
+        var store = s.Rooms[5];
+        Thing<SpriteRenderer>("Character_Elieza", store);
+        Thing<SpriteRenderer>("Gimmic_UpDragBarrel", store);
+        Thing<SpriteRenderer>("st16hitmemossitem", store);
+        Set(s.Stage, "shin", new[] { Thing<tk2dSprite>("HintMemoMark", store, false) });
+        var memo = s.ItemUp("st16ItemHintMemo");
+        Thing<SpriteRenderer>("ItemHintMemo", memo);
+        s.ItemSprite(0, "st16ItemHintMemo", memo);
+        var barrel = s.UpView("UpDragBarrel");
+        Thing<SpriteRenderer>("DragBarrel", barrel);
+        Set(s.Stage, "splitBarrel", Thing<SpriteRenderer>("IntoBarrelBox", barrel, active: false));
+        var box = s.UpView("UpSt16IntoBarrelBox");
+        var seeSaw = Thing<SpriteRenderer>("SeeSawBar", box, false);
+        Animated(seeSaw.gameObject, "st16LeftLeanSeeSaw", 0.3f);
+        Animated(seeSaw.gameObject, "st16RightLeanSeeSaw", 0.3f);
+        Set(s.Stage, "seeSawBar", seeSaw);
+        var chest = Thing<tk2dSprite>("HeroRoomBox", box);
+        chest.collider.enabled = false;
+        Set(s.Stage, "heroRoomBox", new[] { chest });
+        Set(s.Stage, "questItem", Thing<SpriteRenderer>("st16questitemssitem", box, active: false));
+        Set(s.Stage, "answer", new[] { 1, 0, 0, 1, 0 });
+        var quest = s.ItemUp("st16questitem");
+        Thing<SpriteRenderer>("ItemQuestItem", quest);
+        s.ItemSprite(1, "st16questitem", quest);
+    }
+}
