@@ -40,4 +40,40 @@ public static partial class StageBlocks
         Thing<SpriteRenderer>("ItemQuestItem", quest);
         s.ItemSprite(1, "st16questitem", quest);
     }
+
+    /// <summary>Stage17: the stone man on the main street, then the druggist (drug store) and the priest
+    /// (church), who gives the magic book; its 3-digit lock (hint behind the castle curtain) opens the cure
+    /// the wizard casts on the stone man. Picked here: the answer 3 1 5; the start room stays the back street.</summary>
+    public static void St17(StageScene s)
+    {
+        var street = s.Rooms[1];
+        Thing<SpriteRenderer>("GoToDragStore", street);
+        Thing<SpriteRenderer>("GoToChurch", street);
+        Thing<SpriteRenderer>("GoToCastle", s.Rooms[0]);
+        var cured = Thing<SpriteRenderer>("CuredMan", street, false);
+        cured.color = new Color(1, 1, 1, 0);
+        Set(s.Stage, "bgCharacter", new[] { Thing<SpriteRenderer>("Character_RockMan", street), cured });
+        Thing<SpriteRenderer>("Character_Elieza", s.Rooms[5]);
+        Thing<SpriteRenderer>("Character_Father", s.Rooms[7]);
+        var marks = new[] { street, s.Rooms[5], s.Rooms[7] }.Select((r, i) => Thing<SpriteRenderer>("EventMark" + i, r, false)).ToArray();
+        marks[1].enabled = marks[2].enabled = false;
+        Set(s.Stage, "eventMarkPar", marks);
+        Set(s.Stage, "curtain", Thing<tk2dSprite>("CastleCurtain", s.Rooms[6]));
+        var hint = Thing<SpriteRenderer>("WallHintMark", s.Rooms[6], false);
+        hint.enabled = false;
+        Set(s.Stage, "wallHintMark", hint);
+        var book = s.ItemUp("st17itemBook");
+        s.ItemSprite(0, "st17itemBook", book);
+        Set(s.Stage, "magicBook", new[] { Thing<SpriteRenderer>("ItemMagicBook", book), Thing<SpriteRenderer>("MagicBookOpen", book, false, false) });
+        var tenkey = Obj("BookTenkey", book, active: false);
+        Set(s.Stage, "bookTenkey", tenkey);
+        Set(s.Stage, "tenkeyNo", Enumerable.Range(0, 3).Select(i =>
+        {
+            var digit = Thing<tk2dSprite>("TenkeyNo" + i, book);
+            digit.transform.SetParent(tenkey.transform);
+            return digit;
+        }).ToArray());
+        Set(s.Stage, "answer", new[] { 3, 1, 5 });
+        s.ItemSprite(1, "st17questitem", s.ItemUp("st17questitem"));
+    }
 }
