@@ -76,4 +76,30 @@ public static partial class StageBlocks
         Set(s.Stage, "answer", new[] { 3, 1, 5 });
         s.ItemSprite(1, "st17questitem", s.ItemUp("st17questitem"));
     }
+
+    /// <summary>Stage18: villager A gives the corded box; the hero cuts the cord; the box's three slide bars
+    /// (DrugAction; PlayerAction's swipe, off at the start, is switched on by the stage) are set to the middle.
+    /// Picked here: villager A in the bar; the bars start at local y 0.5, -0.4, 0.6 and count within 0.1 of 0;
+    /// the start room stays the back street.</summary>
+    public static void St18(StageScene s)
+    {
+        Set(s.Player, "スワイプを使うか", PlayerAction.isUseSwipe.使用しない);
+        Thing<SpriteRenderer>("GoToBar", s.Rooms[0]);
+        Set(s.Stage, "placeVillagerA", GameTextData.PlaceVillagerA.酒場);
+        Set(s.Stage, "bgVillageA", Thing<SpriteRenderer>("Character_VillagerA", s.Rooms[3]));
+        Set(s.Stage, "eventMarkPar", new[] { Thing<SpriteRenderer>("EventMark0", s.Rooms[3], false) });
+        var cheese = s.ItemUp("st14itemprotectcheese");
+        s.ItemSprite(0, "st14itemprotectcheese", cheese);
+        Thing<SpriteRenderer>("ItemProtectBox", cheese);
+        var box = s.ItemUp("st18ItemBox");
+        Set(s.Stage, "slideBar", new[] { 0.5f, -0.4f, 0.6f }.Select((y, i) =>
+        {
+            var bar = Thing<SpriteRenderer>("SlideBar" + i, box);
+            bar.transform.localPosition = new Vector3(i - 1, y, -0.1f);
+            Add<DrugAction>(bar.gameObject);
+            return bar;
+        }).ToArray());
+        Set(s.Stage, "誤差許容範囲", 0.1f);
+        s.ItemSprite(1, "st18questitem", s.ItemUp("st18questitem"));
+    }
 }
