@@ -102,4 +102,36 @@ public static partial class StageBlocks
         Set(s.Stage, "誤差許容範囲", 0.1f);
         s.ItemSprite(1, "st18questitem", s.ItemUp("st18questitem"));
     }
+
+    /// <summary>Stage19: the knight (castle) wants the drug stone; the druggist (drug store) tells of the stone box
+    /// there, which the warrior lifts; the bag under it has a 3-letter katakana lock (hint: the bar's notice board).
+    /// Picked here: the word ホウキ (2 7 5 in the code's letters); the start room stays the back street.</summary>
+    public static void St19(StageScene s)
+    {
+        Thing<SpriteRenderer>("GoToCastle", s.Rooms[0]);
+        Thing<SpriteRenderer>("GoToBar", s.Rooms[0]);
+        Thing<SpriteRenderer>("GoToDragStore", s.Rooms[1]);
+        var store = s.Rooms[5];
+        Thing<SpriteRenderer>("Character_Kight", s.Rooms[6]);
+        Thing<SpriteRenderer>("Character_Elieza", store);
+        var marks = new[] { Thing<SpriteRenderer>("EventMark0", s.Rooms[6], false), Thing<SpriteRenderer>("EventMark1", store, false) };
+        marks[1].enabled = false;
+        Set(s.Stage, "eventMarkPar", marks);
+        Thing<SpriteRenderer>("BgUpStoneBox", store);
+        var shine = Thing<tk2dSprite>("StoneBoxMark", store, false);
+        shine.Hide();
+        Set(s.Stage, "shin", new[] { null, shine });
+        Thing<SpriteRenderer>("StoneBox", s.UpView("UpStoneBox"));
+        Thing<SpriteRenderer>("ProtectedBag", s.UpView("UpProtectedBag"));
+        var tenkey = s.UpView("UpBagTenkey");
+        Set(s.Stage, "wordBtn", Enumerable.Range(0, 3).Select(i => Thing<SpriteRenderer>("WordBtn" + i, tenkey)).ToArray());
+        Set(s.Stage, "wordPanel", Enumerable.Range(0, 3).Select(i => Thing<tk2dSprite>("WordPanel" + i, tenkey, false)).ToArray());
+        Set(s.Stage, "answer", new[] { 2, 7, 5 });
+        var stone = s.ItemUp("st19itemDragStone");
+        Thing<SpriteRenderer>("ItemDrag", stone);
+        s.ItemSprite(0, "st19itemDragStone", stone);
+        s.ItemSprite(1, "st19questitem", s.ItemUp("st19questitem"));
+        Thing<SpriteRenderer>("Gimmic_UpNoticeBoard", s.Rooms[3]);
+        s.UpView("UpNoticeBoard");
+    }
 }
