@@ -134,4 +134,33 @@ public static partial class StageBlocks
         Thing<SpriteRenderer>("Gimmic_UpNoticeBoard", s.Rooms[3]);
         s.UpView("UpNoticeBoard");
     }
+
+    /// <summary>Stage20: villager A (back street) wants armour; the tool shop's chest (UpToolBox) has a 3-digit
+    /// lock (hint: the account book, UpAccountBook); the armour inside goes to villager A. Picked here: the answer
+    /// 7 2 4; villager A in the back street, the start room.</summary>
+    public static void St20(StageScene s)
+    {
+        var street = s.Rooms[0];
+        var shop = s.Rooms[4];
+        Thing<SpriteRenderer>("Character_VillagerA", street);
+        Set(s.Stage, "eventMarkPar", new[] { Thing<SpriteRenderer>("EventMark0", street, false) });
+        Thing<SpriteRenderer>("GoToToolShop", street);
+        var bgChest = Thing<tk2dSprite>("Gimmic_UpToolBox", shop);
+        Set(s.Stage, "shin", new[] { Thing<tk2dSprite>("ToolBoxMark", shop, false) });
+        Thing<SpriteRenderer>("Gimmic_UpAccountBook", shop);
+        s.UpView("UpAccountBook");
+        var view = s.UpView("UpToolBox");
+        var chest = Thing<tk2dSprite>("ToolBox", view);
+        chest.collider.enabled = false;
+        Set(s.Stage, "toolBox", new[] { bgChest, chest });
+        Set(s.Stage, "hintWordOnBox", Thing<SpriteRenderer>("HintWordOnBox", view, false));
+        Set(s.Stage, "InToBoxItem", Thing<SpriteRenderer>("st20armorssitem", view, active: false));
+        Set(s.Stage, "wordBtn", Enumerable.Range(0, 3).Select(i => Thing<SpriteRenderer>("WordBtn" + i, view)).ToArray());
+        Set(s.Stage, "wordPanel", Enumerable.Range(0, 3).Select(i => Thing<tk2dSprite>("WordPanel" + i, view, false)).ToArray());
+        Set(s.Stage, "answer", new[] { 7, 2, 4 });
+        var armor = s.ItemUp("st20itemarmor");
+        Thing<SpriteRenderer>("ItemArmor", armor);
+        s.ItemSprite(0, "st20itemarmor", armor);
+        s.ItemSprite(1, "st20questitem", s.ItemUp("st20questitem"));
+    }
 }
