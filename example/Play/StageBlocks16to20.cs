@@ -9,8 +9,8 @@ public static partial class StageBlocks
 {
     /// <summary>Stage16: the drug store's barrel (UpDragBarrel), split by the warrior; the box inside it
     /// (UpSt16IntoBarrelBox) answers five tilts, then its chest opens on the quest item. PlayerAction reads the
-    /// accelerometer (swipe off). Picked here: the answer right, left, left, right, left (1 0 0 1 0), which the
-    /// hint memo by the barrel shows; the start room stays the back street.</summary>
+    /// accelerometer (swipe off). Picked here: the answer right, left, left, right, left (1 0 0 1 0), the order
+    /// the hint memo's picture would show (its text holds none); the start room stays the back street.</summary>
     public static void St16(StageScene s)
     {
         Set(s.Player, "スワイプを使うか", PlayerAction.isUseSwipe.使用しない);
