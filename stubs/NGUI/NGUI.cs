@@ -83,7 +83,7 @@ public class UIEventTrigger : MonoBehaviour
     public List<EventDelegate> onClick = new List<EventDelegate>();
 }
 
-/// <summary>Calls a method of a target behaviour by name, with the parameters set on it.</summary>
+/// <summary>Calls a method of a target behaviour by name, with the parameters set on it; an IEnumerator it returns runs as a coroutine.</summary>
 public class EventDelegate
 {
     public MonoBehaviour target;
@@ -99,7 +99,7 @@ public class EventDelegate
 
     public void Execute()
     {
-        if (target != null && target.enabled) Engine.Call(target, methodName, parameters);
+        if (target != null && target.enabled && Engine.Call(target, methodName, parameters) is System.Collections.IEnumerator routine) target.StartCoroutine(routine);
     }
 
     public static void Execute(List<EventDelegate> list)
