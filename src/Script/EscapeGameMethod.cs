@@ -27,7 +27,7 @@ public class EscapeGameMethod : Singleton<EscapeGameMethod>
     public static bool AnswerChecker(object[] answer, params object[] playerAnswer)
     {
         //比較して等しいなら、trueを返す
-        if (playerAnswer.SequenceEqual(_answer)) {
+        if (playerAnswer.SequenceEqual(answer)) {
             return true;
         }
         //でなければfalseを返す
