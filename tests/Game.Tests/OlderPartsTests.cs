@@ -1,0 +1,81 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class OlderPartsTests
+{
+    /// <summary>Stage 1 played to its clear screen, then more commands.</summary>
+    static string ClearStage1(string[] prefs, params string[] then)
+    {
+        return Play.RunWith("st1", prefs, new[] { "talk", "tap BtnReturn", "tap DrugStoreDoor", "tap ivy0", "wait 1", "tap GoToDragStore", "wait 3" }.Concat(then).ToArray());
+    }
+
+    [Fact]
+    public void SeceneChange_ClearScreenButtonsLoadTheirLevelOrRefuse()
+    {
+        var printed = ClearStage1(new string[0], "tap SeceneSelect", "wait 1");
+        Assert.Contains("[sound] Btn", printed);
+        Assert.Contains("Level 'stselect' (-1) couldn't be loaded", printed);
+        Assert.Equal("st1", Application.loadedLevelName);
+        ClearStage1(new[] { "ClearStage=10" }, "tap SeceneNext", "wait 4");
+        Assert.Equal("st1", Application.loadedLevelName);
+        printed = ClearStage1(new string[0], "tap SeceneRetry", "wait 2");
+        Assert.Single(printed.Split("[level] st1").Skip(1));
+        printed = Play.Then("wait 2");
+        Assert.Contains("[level] st1", printed);
+    }
+
+    [Fact]
+    public void SeceneChange_StageSelectLightsTheClearMarksOfItsCount()
+    {
+        Play.Run("StageSelect");
+        Assert.True(GameObject.Find("Clear2").renderer.enabled);
+        Assert.False(GameObject.Find("Clear3").renderer.enabled);
+    }
+
+    [Fact]
+    public void SoundManager_PlaysTheButtonSoundMutedOrNotAndIsKeptAcrossLevels()
+    {
+        Assert.Contains("[sound] Btn\n", ClearStage1(new string[0], "tap SeceneTitle", "wait 1").Replace("\r", ""));
+        Assert.Equal("Title", Application.loadedLevelName);
+        Assert.NotNull(GameObject.Find("SoundManager"));
+        ClearStage1(new string[0]);
+        Play.Find<SoundManager>("SoundManager").se_mute = true;
+        Assert.Contains("[sound] Btn (muted)", Play.Then("tap SeceneSelectNext", "wait 1"));
+        Assert.Equal("st2", Application.loadedLevelName);
+        Assert.Single(Engine.Objects(), g => g.GetComponent<SoundManager>() != null);
+    }
+
+    [Fact]
+    public void Button_ATapOnTheClearStampSpawnsItsEffectAfterAPause()
+    {
+        Assert.DoesNotContain("[effect]", ClearStage1(new string[0], "tap ClearStamp"));
+        Assert.Contains("[effect] ClearEffect(Clone)", Play.Then("wait 0.2"));
+        Assert.Equal(GameObject.Find("ClearStamp").transform.position, GameObject.Find("ClearEffect(Clone)").transform.position);
+    }
+
+    [Fact]
+    public void AddEventDelegate_TheStampsEndSavesTheStageAndItsNextStageStaysLocked()
+    {
+        Play.Run("st3");
+        Singleton<StageManager>.Instance.Save();
+        Assert.Contains("[log] セーブしちゃうぞ3", Play.Then("wait 3"));
+        Assert.Equal(3, PlayerPrefs.GetInt("ClearStage"));
+        Assert.Contains("[sound] Btn", Play.Then("tap SeceneSelectNext", "wait 1"));
+        Assert.Equal("st3", Application.loadedLevelName);
+    }
+
+    [Fact]
+    public void GameManager_AResumeAfterAPauseAsksForItsAd()
+    {
+        var printed = Play.Run("st1", "resume", "pause", "resume", "resume");
+        Assert.Single(printed.Split("[ad] GoodAdShow").Skip(1));
+    }
+
+    [Fact]
+    public void EscapeGameMethod_AnswerCheckerComparesWithTheAnswerItIsGiven()
+    {
+        Assert.True(EscapeGameMethod.AnswerChecker(new object[] { 3, "key" }, 3, "key"));
+        Assert.False(EscapeGameMethod.AnswerChecker(new object[] { 3, "key" }, 4, "key"));
+    }
+}
