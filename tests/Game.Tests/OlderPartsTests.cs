@@ -55,17 +55,6 @@ public class OlderPartsTests
     }
 
     [Fact]
-    public void AddEventDelegate_TheStampsEndSavesTheStageAndItsNextStageStaysLocked()
-    {
-        Play.Run("st3");
-        Singleton<StageManager>.Instance.Save();
-        Assert.Contains("[log] セーブしちゃうぞ3", Play.Then("wait 3"));
-        Assert.Equal(3, PlayerPrefs.GetInt("ClearStage"));
-        Assert.Contains("[sound] Btn", Play.Then("tap SeceneSelectNext", "wait 1"));
-        Assert.Equal("st3", Application.loadedLevelName);
-    }
-
-    [Fact]
     public void GameManager_AResumeAfterAPauseAsksForItsAd()
     {
         var printed = Play.Run("st1", "resume", "pause", "resume", "resume");

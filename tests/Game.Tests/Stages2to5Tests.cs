@@ -27,7 +27,7 @@ public class Stages2to5Tests
     }
 
     [Fact]
-    public void Stage3_AWrongDigitKeepsTheBoxShut_TheAnswerOpensItToTheRedMaterial()
+    public void Stage3_AWrongDigitKeepsTheBoxShut_TheAnswerOpensItToTheRedMaterial_TheStampSavesTheOldCount()
     {
         Play.Run("st3", "talk", "tap Gimmic_UpItemBox", "tap TenkeyBtnUp0", "tap ItemBox", "wait 1");
         Assert.Null(GameObject.Find("GetMaterial"));
@@ -37,6 +37,10 @@ public class Stages2to5Tests
         Assert.Contains("[sound] 正解音", printed);
         Assert.True(Play.Cleared(3));
         Assert.NotNull(GameObject.Find("ClearStamp"));
+        Assert.Contains("[log] セーブしちゃうぞ3", printed);
+        Assert.Equal(3, PlayerPrefs.GetInt("ClearStage"));
+        Assert.Contains("[sound] Btn", Play.Then("tap SeceneSelectNext", "wait 1"));
+        Assert.Equal("st3", Application.loadedLevelName);
     }
 
     [Fact]
