@@ -1,0 +1,171 @@
+// The engine's part: the blocks of stages 11–15, what each stage's code reads (shared/stages/stageN.md, section 2).
+using System.Linq;
+using EscapeGameData;
+using UnityEngine;
+using static Scene;
+
+public static partial class StageBlocks
+{
+    /// <summary>Stage11: the town's treasure box on the main street, shut by a three-letter lock; the father's talk
+    /// and the castle curtain hint at it. Picked here: the start room, the main street (1); the answer B-O-X (1, 5, 8 taps).</summary>
+    public static void St11(StageScene s)
+    {
+        Set(s.Stage, "startRoomName", RoomName.大通り);
+        Parts.Doors(s);
+        Thing<SpriteRenderer>("Character_Father", s.Rooms[7]);
+        Set(s.Stage, "eventMarkPar", new[] { Parts.Mark("EventMark0", s.Rooms[7]) });
+        Thing<SpriteRenderer>("Gimmic_UpCastleCurtain", s.Rooms[6]);
+        var curtain = s.UpView("UpCastleCurtain");
+        Set(s.Stage, "curtain", Thing<tk2dSprite>("CastleCurtain", curtain));
+        Set(s.Stage, "hitMarks", new[] { Thing<SpriteRenderer>("HitMark0", curtain, false).gameObject, Thing<SpriteRenderer>("HitMark1", curtain, false, false).gameObject });
+        var bg = Thing<tk2dSprite>("Gimmic_UpSt11TownBox", s.Rooms[1]);
+        var box = s.UpView("UpSt11TownBox");
+        Set(s.Stage, "townBox", new[] { bg, Parts.Shut<tk2dSprite>("TownBox", box) });
+        Set(s.Stage, "wordBtns", Enumerable.Range(0, 3).Select(i => Thing<SpriteRenderer>("WordBtn" + i, box)).ToArray());
+        Set(s.Stage, "wordPlate", Enumerable.Range(0, 3).Select(i => Thing<tk2dSprite>("WordPlate" + i, box, false)).ToArray());
+        Set(s.Stage, "answer", new[] { 1, 5, 8 });
+        Set(s.Stage, "questItem", Thing<SpriteRenderer>("st11questitemssitem", box, true, false));
+        Parts.Quest(s, 0, "st11questitem");
+    }
+
+    /// <summary>Stage12: the tool shop's box, shut by a four-colour lock; the drug store's bottle, filled at its barrel,
+    /// brings back the colours of the account book's ink. Picked here: the start room, the tool shop (4);
+    /// the answer the ink shows, colours 6-4-6-1.</summary>
+    public static void St12(StageScene s)
+    {
+        Set(s.Stage, "startRoomName", RoomName.道具屋);
+        Parts.Doors(s);
+        var shop = s.Rooms[4];
+        var bg = Thing<tk2dSprite>("Gimmic_UpToolBox", shop);
+        Thing<SpriteRenderer>("Gimmic_UpAccountBook", shop);
+        var box = s.UpView("UpToolBox");
+        Set(s.Stage, "toolbox", new[] { bg, Parts.Shut<tk2dSprite>("ToolBox", box) });
+        Set(s.Stage, "colorBtn", Enumerable.Range(0, 4).Select(i => Thing<SpriteRenderer>("ColorBtn" + i, box)).ToArray());
+        Set(s.Stage, "answer", new[] { 6, 4, 6, 1 });
+        Set(s.Stage, "questItem", Thing<SpriteRenderer>("st12questitemssitem", box, true, false));
+        var book = s.UpView("UpAccountBook");
+        Set(s.Stage, "hintInks", Enumerable.Range(0, 4).Select(i => Thing<SpriteRenderer>("HintInk" + i, book)).ToArray());
+        var drugStore = s.Rooms[5];
+        Thing<SpriteRenderer>("st12bottle0ssitem", drugStore);
+        Thing<SpriteRenderer>("Gimmic_UpDragBarrel", drugStore);
+        var barrel = s.UpView("UpDragBarrel");
+        Thing<SpriteRenderer>("BarrelLiquid", barrel);
+        Set(s.Stage, "shin", new[] { Thing<tk2dSprite>("Shin0", drugStore, false), Thing<tk2dSprite>("Shin1", barrel, false) });
+        var bottle = s.ItemUp("st12bottle0");
+        Thing<SpriteRenderer>("ItemBottle0", bottle);
+        s.ItemSprite(0, "st12bottle0", bottle);
+        s.ItemUp("st12bottle1");
+        Parts.Quest(s, 2, "st12questitem");
+    }
+
+    /// <summary>Stage13: the hero's clock, whose three hands open it; the king sends to the master, whose cocktail glass
+    /// shows the time; the quest item comes to the box and closing its zoom clears. Picked here: the start room, the hero's
+    /// room (2); the answer 3, 10, 6 taps (hands at 3, 10 and 6); no ItemQuestItem in the zoom, where its tap would clear twice.</summary>
+    public static void St13(StageScene s)
+    {
+        Set(s.Stage, "startRoomName", RoomName.自分の部屋);
+        Parts.Doors(s);
+        Thing<SpriteRenderer>("Character_King", s.Rooms[6]);
+        Thing<SpriteRenderer>("Character_Master", s.Rooms[3]);
+        Set(s.Stage, "eventMarkPar", new[] { Parts.Mark("EventMark0", s.Rooms[6]), Parts.Mark("EventMark1", s.Rooms[3], false) });
+        Thing<SpriteRenderer>("Gimmic_UpHeroClock", s.Rooms[2]);
+        var clock = s.UpView("UpHeroClock");
+        Set(s.Stage, "clockPin", Enumerable.Range(0, 3).Select(i => Thing<SpriteRenderer>("ClockPin" + i, clock, false)).ToArray());
+        Set(s.Stage, "clockPinBtn", Enumerable.Range(0, 3).Select(i => Thing<SpriteRenderer>("ClockPinBtn" + i, clock)).ToArray());
+        Set(s.Stage, "answer", new[] { 3, 10, 6 });
+        var glass = s.ItemUp("st13itemGlass");
+        Thing<SpriteRenderer>("GloassTopUp", glass);
+        Thing<SpriteRenderer>("GlassBottomUp", glass);
+        s.ItemSprite(0, "st13itemGlass", glass);
+        Thing<SpriteRenderer>("ItemGlassTop", s.ItemUp("st13itemGlassTop"));
+        Thing<SpriteRenderer>("ItemGlassBottom", s.ItemUp("st13itemGlassBottom"));
+        s.ItemSprite(1, "st13questitem", s.ItemUp("st13questitem"));
+    }
+
+    /// <summary>Stage14: the bar's wood box, shut by a four-letter lock; the king's cheese, cut loose by the hero,
+    /// shows the letters on its sides. Picked here: the start room, the bar (3); the answer C-I-A-O (2, 4, 0, 5 taps).</summary>
+    public static void St14(StageScene s)
+    {
+        Set(s.Stage, "startRoomName", RoomName.酒場);
+        Parts.Doors(s);
+        Thing<SpriteRenderer>("Character_King", s.Rooms[6]);
+        Set(s.Stage, "eventMarkPar", new[] { Parts.Mark("EventMark0", s.Rooms[6]) });
+        var bar = s.Rooms[3];
+        Thing<SpriteRenderer>("Gimmic_UpWoodBox", bar);
+        Thing<SpriteRenderer>("Gimmic_UpNoticeBoard", bar);
+        s.UpView("UpNoticeBoard");
+        var box = s.UpView("UpWoodBox");
+        Set(s.Stage, "woodBox", new[] { Parts.Shut<tk2dSprite>("WoodBox", box) });
+        Set(s.Stage, "wordBtns", Enumerable.Range(0, 4).Select(i => Thing<SpriteRenderer>("WordBtn" + i, box)).ToArray());
+        Set(s.Stage, "wordPlate", Enumerable.Range(0, 4).Select(i => Thing<tk2dSprite>("WordPlate" + i, box, false)).ToArray());
+        Set(s.Stage, "answer", new[] { 2, 4, 0, 5 });
+        Set(s.Stage, "questItem", Thing<SpriteRenderer>("st14questitemssitem", box, true, false));
+        var cheese = s.ItemUp("st14itemprotectcheese");
+        Thing<SpriteRenderer>("ItemProtectCheese", cheese);
+        s.ItemSprite(0, "st14itemprotectcheese", cheese);
+        var back = s.ItemUp("st14itemcheese_B");
+        Thing<SpriteRenderer>("ShowLeft", back);
+        Thing<SpriteRenderer>("ShowRight", back);
+        Thing<SpriteRenderer>("ShowBackFromLeft", s.ItemUp("st14itemcheese_L"));
+        Thing<SpriteRenderer>("ShowBackFromRight", s.ItemUp("st14itemcheese_R"));
+        Thing<SpriteRenderer>("ItemQuestItem", s.ItemUp("st14questitem"));
+    }
+
+    /// <summary>Stage15: the hero's box, shut by a lock of nine phone buttons pressed three times; the unknown man's phone,
+    /// its keys in another order, is the hint. Picked here: the start room, the hero's room (2); the unknown man on the
+    /// back street; the answer buttons 2, 7, 4 (indices 1, 6, 3).</summary>
+    public static void St15(StageScene s)
+    {
+        Set(s.Stage, "startRoomName", RoomName.自分の部屋);
+        Parts.Doors(s);
+        Thing<SpriteRenderer>("Character_Unknown", s.Rooms[0]);
+        Set(s.Stage, "eventMarkPar", new[] { Parts.Mark("EventMark0", s.Rooms[0]) });
+        var bg = Thing<tk2dSprite>("Gimmic_UpSt15HeroRoomBox", s.Rooms[2]);
+        var box = s.UpView("UpSt15HeroRoomBox");
+        Set(s.Stage, "heroRoomBox", new[] { bg, Parts.Shut<tk2dSprite>("HeroRoomBox", box) });
+        Set(s.Stage, "onBoxTenkey", Thing<SpriteRenderer>("OnBoxTenkey", box).gameObject);
+        Set(s.Stage, "onBoxHint", Thing<SpriteRenderer>("OnBoxHint", box, false));
+        Set(s.Stage, "phoneTypeBtn", Enumerable.Range(1, 9).Select(i => Thing<tk2dSprite>("PhoneTypeBtn" + i, box)).ToArray());
+        Set(s.Stage, "answer", new[] { 1, 6, 3 });
+        Set(s.Stage, "questItem", Thing<SpriteRenderer>("st15questitemssitem", box, true, false));
+        var phone = s.ItemUp("st15itemPhone");
+        Set(s.Stage, "phoneKey", new[] { 5, 9, 7, 6, 2, 1, 8, 3, 4 }.Select(n => Thing<tk2dSprite>("PhoneKey" + n, phone)).ToArray());
+        s.ItemSprite(0, "st15itemPhone", phone);
+        Parts.Quest(s, 1, "st15questitem");
+    }
+}
+
+/// <summary>What stages 11–15 hold alike.</summary>
+file static class Parts
+{
+    /// <summary>The street doors: the bar, tool shop and castle off the back street (0), where the return button leads
+    /// back from them; the hero's room, drug store and church off the main street (1).</summary>
+    public static void Doors(StageScene s)
+    {
+        foreach (var name in new[] { "GoToBar", "GoToToolShop", "GoToCastle" }) Thing<SpriteRenderer>(name, s.Rooms[0]);
+        foreach (var name in new[] { "GoToHeroRoom", "GoToDragStore", "GoToChurch" }) Thing<SpriteRenderer>(name, s.Rooms[1]);
+    }
+
+    public static SpriteRenderer Mark(string name, Transform room, bool shown = true)
+    {
+        var mark = Thing<SpriteRenderer>(name, room, false);
+        mark.enabled = shown;
+        return mark;
+    }
+
+    /// <summary>A box lid whose collider the lock's match turns on.</summary>
+    public static T Shut<T>(string name, Transform view) where T : Component
+    {
+        var lid = Thing<T>(name, view);
+        lid.collider.enabled = false;
+        return lid;
+    }
+
+    /// <summary>The quest item's zoom: the item the player takes, and the sprite Item{no} that ItemGet reads.</summary>
+    public static void Quest(StageScene s, int no, string spriteName)
+    {
+        var up = s.ItemUp(spriteName);
+        Thing<SpriteRenderer>("ItemQuestItem", up);
+        s.ItemSprite(no, spriteName, up);
+    }
+}
