@@ -114,6 +114,7 @@ public class Stage14 : GameManager
 		if(ActionSelect.IsSelectHero())
 		{
 			AudioController.Play("勇者_使用");
+			Character.ShowAllChar();
 			ItemManager.ChangeItemState("st14itemprotectcheese","st14itemcheese_B");
 			BtnManager.GimmicItemAction("st14itemcheese_B",GameTextData.SoundSwitch.ON);
 		}
