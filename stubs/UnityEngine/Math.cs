@@ -62,16 +62,13 @@ namespace UnityEngine
         public const float Infinity = float.PositiveInfinity;
         public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
         public static float Clamp(float v, float min, float max) { return v < min ? min : v > max ? max : v; }
-        public static int Clamp(int v, int min, int max) { return v < min ? min : v > max ? max : v; }
         public static float Clamp01(float v) { return Clamp(v, 0, 1); }
         public static float Sin(float f) { return (float)Math.Sin(f); }
-        public static float Abs(float f) { return Math.Abs(f); }
     }
 
     public static class Random
     {
-        static System.Random random = new System.Random();
-        public static int seed { set { random = new System.Random(value); } }
+        static readonly System.Random random = new System.Random();
         public static int Range(int min, int max) { return max <= min ? min : random.Next(min, max); }
         public static float Range(float min, float max) { return min + (float)random.NextDouble() * (max - min); }
     }

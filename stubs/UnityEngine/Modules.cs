@@ -253,7 +253,6 @@ namespace UnityEngine
         public static void SetString(string key, string value) { values[key] = value; }
         public static void SetInt(string key, int value) { values[key] = value; }
         public static void SetFloat(string key, float value) { values[key] = value; }
-        public static bool HasKey(string key) { return values.ContainsKey(key); }
         public static void DeleteAll() { values.Clear(); }
     }
 

@@ -114,7 +114,7 @@ namespace UnityEngine
         public Camera camera { get { return GetComponent<Camera>(); } }
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         Transform parentTransform;
         internal readonly List<Transform> children = new List<Transform>();
@@ -144,7 +144,6 @@ namespace UnityEngine
         }
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
-        public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
     }
 
     public class Behaviour : Component
@@ -173,7 +172,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal IEnumerator routine;
-        internal string methodName;
         internal object waitingFor;
         internal float resumeAt;
         internal int steppedFrame;
@@ -186,31 +184,23 @@ namespace UnityEngine
         internal readonly List<Coroutine> coroutines = new List<Coroutine>();
         internal readonly List<KeyValuePair<string, float>> invokes = new List<KeyValuePair<string, float>>();
 
-        public Coroutine StartCoroutine(IEnumerator routine) { return StartCoroutine(routine, null); }
-        public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-        public Coroutine StartCoroutine(string methodName, object value)
-        {
-            var routine = (IEnumerator)Engine.Call(this, methodName, value == null ? new object[0] : new[] { value });
-            return StartCoroutine(routine, methodName);
-        }
-        Coroutine StartCoroutine(IEnumerator routine, string methodName)
+        public Coroutine StartCoroutine(string methodName) { return StartCoroutine((IEnumerator)Engine.Call(this, methodName)); }
+        public Coroutine StartCoroutine(IEnumerator routine)
         {
             if (!gameObject.activeInHierarchy)
             {
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
                 return null;
             }
-            var c = new Coroutine { routine = routine, methodName = methodName };
+            var c = new Coroutine { routine = routine };
             coroutines.Add(c);
             Engine.Step(this, c);
             return c;
         }
         public void StopCoroutine(IEnumerator routine) { foreach (var c in coroutines.Where(c => c.routine == routine)) c.done = true; }
-        public void StopCoroutine(string methodName) { foreach (var c in coroutines.Where(c => c.methodName == methodName)) c.done = true; }
         public void StopAllCoroutines() { foreach (var c in coroutines) c.done = true; }
 
         public void Invoke(string procName, float time) { invokes.Add(new KeyValuePair<string, float>(procName, Time.time + time)); }
-        public void CancelInvoke(string procName) { invokes.RemoveAll(i => i.Key == procName); }
 
         public static void print(object message) { Debug.Log(message); }
     }
