@@ -171,6 +171,12 @@ public class StageScene
         };
         foreach (var b in jointButtons) b.collider2D.enabled = false;
         Set(stageManager, "jointBtns", jointButtons);
+        // the clear buttons of the fade mode (1: home, 2: stage select), in front of the UI defence; GameManager.FadeInClearbtn fades them in
+        var clearButtons = new[] { Button("BtnClearHome", ui, 1.6f, 4.8f, -9.5f, UI, "DisableClearBtn"), Button("BtnClearSelect", ui, 4.8f, 4.8f, -9.5f, UI, "DisableClearBtn") };
+        Wire(clearButtons[0].gameObject, UI, "GoToHome");
+        Wire(clearButtons[1].gameObject, UI, "GoToSelect");
+        foreach (var b in clearButtons) { b.alpha = 0; b.collider2D.enabled = false; }
+        Set(UI, "clearBtns", clearButtons);
 
         // the fade and the defence colliders, in front of everything
         UI.fadeAnime = Screens.Fade<UISprite>(ui, true);
