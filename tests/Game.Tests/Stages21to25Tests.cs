@@ -66,7 +66,7 @@ public class Stages21to25Tests
     [Fact]
     public void Stage25_FreeTheMemoWithAllThreeAndTheRightWordLeadsToTheEnding()
     {
-        Play.RunWith("st25", new[] { "ReleaseCharacter魔法使い=true", "ReleaseCharacter戦士=true", "show_joint_type=fade" }, "talk",
+        Play.RunWith("st25", new[] { "ReleaseCharacter魔法使い=true", "ReleaseCharacter戦士=true" }, "talk",
             "tap Character_King", "talk", "tap OwnItemBox1", "tap OwnItemBox1",
             "tap BtnActionSelect", "tap BtnWizard", "tap BtnSelectClose", "tap ItemProtectIce",
             "tap BtnActionSelect", "tap BtnWarrior", "tap BtnSelectClose", "tap ItemProtectBox",

@@ -450,7 +450,7 @@ public class GameManager : Singleton<GameManager> {
         this.BtnManager.EnableDefence();
         this.ItemManager.EnableItemBoxProtect();
 
-        if(clearPhaseType == EscapeGameData.ClearPhaseType.fade) {
+        if(clearPhaseType == EscapeGameData.ClearPhaseType.fade || this.NowStage == 25) {
             this.FadeInClearbtn();
         }
         else {
