@@ -11,9 +11,9 @@ public static partial class StageBlocks
     public static void St11(StageScene s)
     {
         Set(s.Stage, "startRoomName", RoomName.大通り);
-        Parts.Doors(s);
+        Doors(s);
         Thing<SpriteRenderer>("Character_Father", s.Rooms[7]);
-        Set(s.Stage, "eventMarkPar", new[] { Parts.Mark("EventMark0", s.Rooms[7]) });
+        Set(s.Stage, "eventMarkPar", new[] { Mark("EventMark0", s.Rooms[7]) });
         Thing<SpriteRenderer>("Gimmic_UpCastleCurtain", s.Rooms[6]);
         var curtain = s.UpView("UpCastleCurtain");
         Set(s.Stage, "curtain", Thing<tk2dSprite>("CastleCurtain", curtain));
@@ -34,7 +34,7 @@ public static partial class StageBlocks
     public static void St12(StageScene s)
     {
         Set(s.Stage, "startRoomName", RoomName.道具屋);
-        Parts.Doors(s);
+        Doors(s);
         var shop = s.Rooms[4];
         var bg = Thing<tk2dSprite>("Gimmic_UpToolBox", shop);
         Thing<SpriteRenderer>("Gimmic_UpAccountBook", shop);
@@ -64,10 +64,10 @@ public static partial class StageBlocks
     public static void St13(StageScene s)
     {
         Set(s.Stage, "startRoomName", RoomName.自分の部屋);
-        Parts.Doors(s);
+        Doors(s);
         Thing<SpriteRenderer>("Character_King", s.Rooms[6]);
         Thing<SpriteRenderer>("Character_Master", s.Rooms[3]);
-        Set(s.Stage, "eventMarkPar", new[] { Parts.Mark("EventMark0", s.Rooms[6]), Parts.Mark("EventMark1", s.Rooms[3], false) });
+        Set(s.Stage, "eventMarkPar", new[] { Mark("EventMark0", s.Rooms[6]), Mark("EventMark1", s.Rooms[3], false) });
         Thing<SpriteRenderer>("Gimmic_UpHeroClock", s.Rooms[2]);
         var clock = s.UpView("UpHeroClock");
         Set(s.Stage, "clockPin", Enumerable.Range(0, 3).Select(i => Thing<SpriteRenderer>("ClockPin" + i, clock, false)).ToArray());
@@ -87,9 +87,9 @@ public static partial class StageBlocks
     public static void St14(StageScene s)
     {
         Set(s.Stage, "startRoomName", RoomName.酒場);
-        Parts.Doors(s);
+        Doors(s);
         Thing<SpriteRenderer>("Character_King", s.Rooms[6]);
-        Set(s.Stage, "eventMarkPar", new[] { Parts.Mark("EventMark0", s.Rooms[6]) });
+        Set(s.Stage, "eventMarkPar", new[] { Mark("EventMark0", s.Rooms[6]) });
         var bar = s.Rooms[3];
         Thing<SpriteRenderer>("Gimmic_UpWoodBox", bar);
         Thing<SpriteRenderer>("Gimmic_UpNoticeBoard", bar);
@@ -117,9 +117,9 @@ public static partial class StageBlocks
     public static void St15(StageScene s)
     {
         Set(s.Stage, "startRoomName", RoomName.自分の部屋);
-        Parts.Doors(s);
+        Doors(s);
         Thing<SpriteRenderer>("Character_Unknown", s.Rooms[0]);
-        Set(s.Stage, "eventMarkPar", new[] { Parts.Mark("EventMark0", s.Rooms[0]) });
+        Set(s.Stage, "eventMarkPar", new[] { Mark("EventMark0", s.Rooms[0]) });
         var bg = Thing<tk2dSprite>("Gimmic_UpSt15HeroRoomBox", s.Rooms[2]);
         var box = s.UpView("UpSt15HeroRoomBox");
         Set(s.Stage, "heroRoomBox", new[] { bg, Parts.Shut<tk2dSprite>("HeroRoomBox", box) });
@@ -138,21 +138,6 @@ public static partial class StageBlocks
 /// <summary>What stages 11–15 hold alike.</summary>
 file static class Parts
 {
-    /// <summary>The street doors: the bar, tool shop and castle off the back street (0), where the return button leads
-    /// back from them; the hero's room, drug store and church off the main street (1).</summary>
-    public static void Doors(StageScene s)
-    {
-        foreach (var name in new[] { "GoToBar", "GoToToolShop", "GoToCastle" }) Thing<SpriteRenderer>(name, s.Rooms[0]);
-        foreach (var name in new[] { "GoToHeroRoom", "GoToDragStore", "GoToChurch" }) Thing<SpriteRenderer>(name, s.Rooms[1]);
-    }
-
-    public static SpriteRenderer Mark(string name, Transform room, bool shown = true)
-    {
-        var mark = Thing<SpriteRenderer>(name, room, false);
-        mark.enabled = shown;
-        return mark;
-    }
-
     /// <summary>A box lid whose collider the lock's match turns on.</summary>
     public static T Shut<T>(string name, Transform view) where T : Component
     {

@@ -22,16 +22,16 @@ public static partial class StageBlocks
         Set(s.Stage, "door", door.gameObject);
     }
 
-    /// <summary>The street doors: the bar, tool shop and castle off the back street (0), where the return button
-    /// leads back from them; the hero's room, drug store and church off the main street (1).</summary>
-    static void Doors(StageScene s)
+    /// <summary>The street doors "GoTo" + name (with no names, all six): the bar's, tool shop's and castle's off the back
+    /// street (0), where the return button leads back from them; the others off the main street (1).</summary>
+    static void Doors(StageScene s, params string[] names)
     {
-        foreach (var name in new[] { "GoToBar", "GoToToolShop", "GoToCastle" }) Thing<SpriteRenderer>(name, s.Rooms[0]);
-        foreach (var name in new[] { "GoToHeroRoom", "GoToDragStore", "GoToChurch" }) Thing<SpriteRenderer>(name, s.Rooms[1]);
+        if (names.Length == 0) names = new[] { "Bar", "ToolShop", "Castle", "HeroRoom", "DragStore", "Church" };
+        foreach (var name in names) Thing<SpriteRenderer>("GoTo" + name, s.Rooms[name == "ToolShop" || name == "Bar" || name == "Castle" ? 0 : 1]);
     }
 
     /// <summary>An event mark by a character: a sprite with no collider, shown or hidden at the start.</summary>
-    static SpriteRenderer Mark(string name, Transform room, bool shown)
+    static SpriteRenderer Mark(string name, Transform room, bool shown = true)
     {
         var mark = Thing<SpriteRenderer>(name, room, false);
         mark.enabled = shown;

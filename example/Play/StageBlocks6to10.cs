@@ -6,20 +6,13 @@ using static Scene;
 
 public static partial class StageBlocks
 {
-    /// <summary>The doors "GoTo" + name: the tool shop's, the bar's and the castle's on the back street (the
-    /// return button leads there from them), the others on the main street.</summary>
-    static void Doors6to10(StageScene s, params string[] names)
-    {
-        foreach (var name in names) Thing<SpriteRenderer>("GoTo" + name, s.Rooms[name == "ToolShop" || name == "Bar" || name == "Castle" ? 0 : 1]);
-    }
-
     /// <summary>Stage6: Robin the warrior has a cold at the bar; the wizard lights the master's pot for hot milk, then
     /// the drug store's drawer opens to four colour buttons and gives the medicine book.
     /// Picked here: the start room is the back street (0, the default); the colour answer is red, green, navy,
     /// yellow (4, 1, 5, 3 taps).</summary>
     public static void St6(StageScene s)
     {
-        Doors6to10(s, "ToolShop", "Bar", "DragStore", "HeroRoom");
+        Doors(s, "ToolShop", "Bar", "DragStore", "HeroRoom");
         Transform bar = s.Rooms[3], store = s.Rooms[5];
         var warrior = Thing<SpriteRenderer>("Character_Warrior", bar);
         Set(s.Stage, "bgWarrior", warrior);
@@ -51,7 +44,7 @@ public static partial class StageBlocks
     /// Picked here: the start room is the back street (0, the default); four pattern buttons, the answer 2, 0, 3, 1, 1, 2.</summary>
     public static void St7(StageScene s)
     {
-        Doors6to10(s, "ToolShop", "Bar");
+        Doors(s, "ToolShop", "Bar");
         Thing<SpriteRenderer>("Character_Master", s.Rooms[3]);
         var view = s.UpView("UpToolBox");
         Set(s.Stage, "toolBox", new[] { Thing<tk2dSprite>("Gimmic_UpToolBox", s.Rooms[4]), Thing<tk2dSprite>("ToolBoxUp", view, false) });
@@ -72,7 +65,7 @@ public static partial class StageBlocks
     public static void St8(StageScene s)
     {
         Set(s.Stage, "startRoomName", RoomName.自分の部屋);
-        Doors6to10(s, "Bar", "HeroRoom");
+        Doors(s, "Bar", "HeroRoom");
         Thing<SpriteRenderer>("Gimmic_UpNoticeBoard", s.Rooms[3]);
         var board = s.UpView("UpNoticeBoard");
         Thing<SpriteRenderer>("st8itemKeyssitem", board);
@@ -108,7 +101,7 @@ public static partial class StageBlocks
     /// 2, 4, 1, 3 marks lit.</summary>
     public static void St9(StageScene s)
     {
-        Doors6to10(s, "Bar");
+        Doors(s, "Bar");
         Transform street = s.Rooms[0], bar = s.Rooms[3];
         Thing<SpriteRenderer>("Character_VillagerB", street);
         Set(s.Stage, "bgEliena", Thing<SpriteRenderer>("Character_Eliena", bar));
@@ -150,7 +143,7 @@ public static partial class StageBlocks
     /// Picked here: the start room is the back street (0, the default), with the castle's door.</summary>
     public static void St10(StageScene s)
     {
-        Doors6to10(s, "Castle");
+        Doors(s, "Castle");
         var castle = s.Rooms[6];
         Thing<SpriteRenderer>("Character_King", castle);
         Set(s.Stage, "eventMarkPar", new[] { Thing<SpriteRenderer>("EventMark0", castle, false) });
