@@ -18,7 +18,7 @@ public static class Game
     /// <summary>Starts the game afresh at a level, with the given PlayerPrefs, and lets it run for 2 seconds.</summary>
     public static void Start(string level, params string[] prefs)
     {
-        foreach (var g in Engine.Objects()) UnityEngine.Object.Destroy(g);
+        Engine.Restart();
         PlayerPrefs.DeleteAll();
         foreach (var pref in prefs)
         {

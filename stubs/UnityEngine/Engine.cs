@@ -177,6 +177,15 @@ namespace UnityEngine
 
         internal static void RequestLevel(string name) { pendingLevel = name; }
 
+        /// <summary>The application starts afresh: no objects, time zero, nothing pending.</summary>
+        public static void Restart()
+        {
+            foreach (var g in Objects()) Destroy(g);
+            pendingLevel = null;
+            frameCount = 0;
+            Time.time = 0;
+        }
+
         /// <summary>Runs one frame.</summary>
         public static void Frame()
         {
