@@ -110,7 +110,6 @@ public static class Game
     /// <summary>What a tap can reach now: each object that takes a tap on its own spot.</summary>
     public static List<string> Tappable()
     {
-        var ui = Engine.Objects().Select(g => g.GetComponent<UICamera>()).FirstOrDefault(c => c != null);
         var names = new List<string>();
         foreach (var g in Engine.Objects().Where(g => g.activeInHierarchy && ((g.collider != null && g.collider.enabled) || (g.collider2D != null && g.collider2D.enabled))))
         {
@@ -121,18 +120,9 @@ public static class Game
             bool reached = g.collider != null && g.collider.enabled && Physics.Raycast(ray, out hit, Mathf.Infinity) && hit.transform.gameObject == g;
             var hit2D = Physics2D.OverlapPoint(ray.origin);
             reached |= g.collider2D != null && hit2D != null && hit2D.gameObject == g;
-            if (reached && (g.GetComponent<UIEventTrigger>() == null || Front(ray) == g)) names.Add(g.name);
+            if (reached && (g.GetComponent<UIEventTrigger>() == null || UICamera.Front(ray) == g)) names.Add(g.name);
         }
         return names.Distinct().ToList();
-    }
-
-    static GameObject Front(Ray ray)
-    {
-        RaycastHit hit;
-        var hit3D = Physics.Raycast(ray, out hit, Mathf.Infinity) ? hit.transform.gameObject : null;
-        var hit2D = Physics2D.OverlapPoint(ray.origin);
-        if (hit2D == null) return hit3D;
-        return hit3D == null || hit2D.transform.position.z < hit3D.transform.position.z ? hit2D.gameObject : hit3D;
     }
 
     public static string Text()

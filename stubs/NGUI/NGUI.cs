@@ -48,11 +48,12 @@ public class UICamera : MonoBehaviour
 {
     GameObject pressed;
 
-    /// <summary>The front-most collider, 3D or 2D, under the pointer.</summary>
-    GameObject Hovered()
+    /// <summary>The front-most object, with a 3D or a 2D collider, under the pointer.</summary>
+    GameObject Hovered() { return Front(camera.ScreenPointToRay(Input.mousePosition)); }
+
+    public static GameObject Front(Ray ray)
     {
         RaycastHit hit;
-        var ray = camera.ScreenPointToRay(Input.mousePosition);
         var hit3D = Physics.Raycast(ray, out hit, Mathf.Infinity) ? hit.transform.gameObject : null;
         var hit2D = Physics2D.OverlapPoint(ray.origin);
         if (hit2D == null) return hit3D;
