@@ -25,7 +25,7 @@ public static partial class StageBlocks
         Set(s.Stage, "wordPlate", Enumerable.Range(0, 3).Select(i => Thing<tk2dSprite>("WordPlate" + i, box, false)).ToArray());
         Set(s.Stage, "answer", new[] { 1, 5, 8 });
         Set(s.Stage, "questItem", Thing<SpriteRenderer>("st11questitemssitem", box, true, false));
-        Parts.Quest(s, 0, "st11questitem");
+        s.Zoom(0, "st11questitem", "ItemQuestItem");
     }
 
     /// <summary>Stage12: the tool shop's box, shut by a four-colour lock; the drug store's bottle, filled at its barrel,
@@ -51,11 +51,9 @@ public static partial class StageBlocks
         var barrel = s.UpView("UpDragBarrel");
         Thing<SpriteRenderer>("BarrelLiquid", barrel);
         Set(s.Stage, "shin", new[] { Thing<tk2dSprite>("Shin0", drugStore, false), Thing<tk2dSprite>("Shin1", barrel, false) });
-        var bottle = s.ItemUp("st12bottle0");
-        Thing<SpriteRenderer>("ItemBottle0", bottle);
-        s.ItemSprite(0, "st12bottle0", bottle);
+        s.Zoom(0, "st12bottle0", "ItemBottle0");
         s.ItemUp("st12bottle1");
-        Parts.Quest(s, 2, "st12questitem");
+        s.Zoom(2, "st12questitem", "ItemQuestItem");
     }
 
     /// <summary>Stage13: the hero's clock, whose three hands open it; the king sends to the master, whose cocktail glass
@@ -79,7 +77,7 @@ public static partial class StageBlocks
         s.ItemSprite(0, "st13itemGlass", glass);
         Thing<SpriteRenderer>("ItemGlassTop", s.ItemUp("st13itemGlassTop"));
         Thing<SpriteRenderer>("ItemGlassBottom", s.ItemUp("st13itemGlassBottom"));
-        s.ItemSprite(1, "st13questitem", s.ItemUp("st13questitem"));
+        s.Zoom(1, "st13questitem");
     }
 
     /// <summary>Stage14: the bar's wood box, shut by a four-letter lock; the king's cheese, cut loose by the hero,
@@ -100,9 +98,7 @@ public static partial class StageBlocks
         Set(s.Stage, "wordPlate", Enumerable.Range(0, 4).Select(i => Thing<tk2dSprite>("WordPlate" + i, box, false)).ToArray());
         Set(s.Stage, "answer", new[] { 2, 4, 0, 5 });
         Set(s.Stage, "questItem", Thing<SpriteRenderer>("st14questitemssitem", box, true, false));
-        var cheese = s.ItemUp("st14itemprotectcheese");
-        Thing<SpriteRenderer>("ItemProtectCheese", cheese);
-        s.ItemSprite(0, "st14itemprotectcheese", cheese);
+        s.Zoom(0, "st14itemprotectcheese", "ItemProtectCheese");
         var back = s.ItemUp("st14itemcheese_B");
         Thing<SpriteRenderer>("ShowLeft", back);
         Thing<SpriteRenderer>("ShowRight", back);
@@ -131,7 +127,7 @@ public static partial class StageBlocks
         var phone = s.ItemUp("st15itemPhone");
         Set(s.Stage, "phoneKey", new[] { 5, 9, 7, 6, 2, 1, 8, 3, 4 }.Select(n => Thing<tk2dSprite>("PhoneKey" + n, phone)).ToArray());
         s.ItemSprite(0, "st15itemPhone", phone);
-        Parts.Quest(s, 1, "st15questitem");
+        s.Zoom(1, "st15questitem", "ItemQuestItem");
     }
 }
 
@@ -144,13 +140,5 @@ file static class Parts
         var lid = Thing<T>(name, view);
         lid.collider.enabled = false;
         return lid;
-    }
-
-    /// <summary>The quest item's zoom: the item the player takes, and the sprite Item{no} that ItemGet reads.</summary>
-    public static void Quest(StageScene s, int no, string spriteName)
-    {
-        var up = s.ItemUp(spriteName);
-        Thing<SpriteRenderer>("ItemQuestItem", up);
-        s.ItemSprite(no, spriteName, up);
     }
 }

@@ -20,9 +20,7 @@ public static partial class StageBlocks
         Thing<SpriteRenderer>("Gimmic_UpDragBarrel", store);
         Thing<SpriteRenderer>("st16hitmemossitem", store);
         Set(s.Stage, "shin", new[] { Thing<tk2dSprite>("HintMemoMark", store, false) });
-        var memo = s.ItemUp("st16ItemHintMemo");
-        Thing<SpriteRenderer>("ItemHintMemo", memo);
-        s.ItemSprite(0, "st16ItemHintMemo", memo);
+        s.Zoom(0, "st16ItemHintMemo", "ItemHintMemo");
         var barrel = s.UpView("UpDragBarrel");
         Thing<SpriteRenderer>("DragBarrel", barrel);
         Set(s.Stage, "splitBarrel", Thing<SpriteRenderer>("IntoBarrelBox", barrel, active: false));
@@ -36,9 +34,7 @@ public static partial class StageBlocks
         Set(s.Stage, "heroRoomBox", new[] { chest });
         Set(s.Stage, "questItem", Thing<SpriteRenderer>("st16questitemssitem", box, active: false));
         Set(s.Stage, "answer", new[] { 1, 0, 0, 1, 0 });
-        var quest = s.ItemUp("st16questitem");
-        Thing<SpriteRenderer>("ItemQuestItem", quest);
-        s.ItemSprite(1, "st16questitem", quest);
+        s.Zoom(1, "st16questitem", "ItemQuestItem");
     }
 
     /// <summary>Stage17: the stone man on the main street, then the druggist (drug store) and the priest
@@ -74,7 +70,7 @@ public static partial class StageBlocks
             return digit;
         }).ToArray());
         Set(s.Stage, "answer", new[] { 3, 1, 5 });
-        s.ItemSprite(1, "st17questitem", s.ItemUp("st17questitem"));
+        s.Zoom(1, "st17questitem");
     }
 
     /// <summary>Stage18: villager A gives the corded box; the hero cuts the cord; the box's three slide bars
@@ -88,9 +84,7 @@ public static partial class StageBlocks
         Set(s.Stage, "placeVillagerA", GameTextData.PlaceVillagerA.酒場);
         Set(s.Stage, "bgVillageA", Thing<SpriteRenderer>("Character_VillagerA", s.Rooms[3]));
         Set(s.Stage, "eventMarkPar", new[] { Thing<SpriteRenderer>("EventMark0", s.Rooms[3], false) });
-        var cheese = s.ItemUp("st14itemprotectcheese");
-        s.ItemSprite(0, "st14itemprotectcheese", cheese);
-        Thing<SpriteRenderer>("ItemProtectBox", cheese);
+        s.Zoom(0, "st14itemprotectcheese", "ItemProtectBox");
         var box = s.ItemUp("st18ItemBox");
         Set(s.Stage, "slideBar", new[] { 0.5f, -0.4f, 0.6f }.Select((y, i) =>
         {
@@ -100,7 +94,7 @@ public static partial class StageBlocks
             return bar;
         }).ToArray());
         Set(s.Stage, "誤差許容範囲", 0.1f);
-        s.ItemSprite(1, "st18questitem", s.ItemUp("st18questitem"));
+        s.Zoom(1, "st18questitem");
     }
 
     /// <summary>Stage19: the knight (castle) wants the drug stone; the druggist (drug store) tells of the stone box
@@ -127,10 +121,8 @@ public static partial class StageBlocks
         Set(s.Stage, "wordBtn", Enumerable.Range(0, 3).Select(i => Thing<SpriteRenderer>("WordBtn" + i, tenkey)).ToArray());
         Set(s.Stage, "wordPanel", Enumerable.Range(0, 3).Select(i => Thing<tk2dSprite>("WordPanel" + i, tenkey, false)).ToArray());
         Set(s.Stage, "answer", new[] { 2, 7, 5 });
-        var stone = s.ItemUp("st19itemDragStone");
-        Thing<SpriteRenderer>("ItemDrag", stone);
-        s.ItemSprite(0, "st19itemDragStone", stone);
-        s.ItemSprite(1, "st19questitem", s.ItemUp("st19questitem"));
+        s.Zoom(0, "st19itemDragStone", "ItemDrag");
+        s.Zoom(1, "st19questitem");
         Thing<SpriteRenderer>("Gimmic_UpNoticeBoard", s.Rooms[3]);
         s.UpView("UpNoticeBoard");
     }
@@ -158,9 +150,7 @@ public static partial class StageBlocks
         Set(s.Stage, "wordBtn", Enumerable.Range(0, 3).Select(i => Thing<SpriteRenderer>("WordBtn" + i, view)).ToArray());
         Set(s.Stage, "wordPanel", Enumerable.Range(0, 3).Select(i => Thing<tk2dSprite>("WordPanel" + i, view, false)).ToArray());
         Set(s.Stage, "answer", new[] { 7, 2, 4 });
-        var armor = s.ItemUp("st20itemarmor");
-        Thing<SpriteRenderer>("ItemArmor", armor);
-        s.ItemSprite(0, "st20itemarmor", armor);
-        s.ItemSprite(1, "st20questitem", s.ItemUp("st20questitem"));
+        s.Zoom(0, "st20itemarmor", "ItemArmor");
+        s.Zoom(1, "st20questitem");
     }
 }

@@ -74,13 +74,9 @@ public static partial class StageBlocks
         Set(s.Stage, "tenkeyAnswer", new[] { 3, 1, 5 });
         Set(s.Stage, "shine", Thing<SpriteRenderer>("Shine", room, false).gameObject);
         Thing<SpriteRenderer>("ZoomRosaryssitem", room);
-        var rosary = s.ItemUp("st3item_rosary");
-        Thing<SpriteRenderer>("ItemRosary", rosary);
-        s.ItemSprite(0, "st3item_rosary", rosary);
+        s.Zoom(0, "st3item_rosary", "ItemRosary");
         Thing<SpriteRenderer>("st3itemLeterssitem", room);
-        var letter = s.ItemUp("st3itemLeter");
-        Thing<SpriteRenderer>("ItemLeter", letter);
-        s.ItemSprite(1, "st3itemLeter", letter);
+        s.Zoom(1, "st3itemLeter", "ItemLeter");
     }
 
     /// <summary>Stage4: villager B's cloth cleans the hero's desk; the pattern on the drawer opens it to the pegasus feather.
@@ -92,7 +88,7 @@ public static partial class StageBlocks
         Thing<SpriteRenderer>("Character_VillagerB", s.Rooms[1]);
         Thing<SpriteRenderer>("Character_Father", s.Rooms[7]);
         Set(s.Stage, "eventMarkPar", new[] { Mark("EventMark0", s.Rooms[1], true), Mark("EventMark1", s.Rooms[7], true) });
-        s.ItemSprite(0, "st4item_Cloth", s.ItemUp("st4item_Cloth"));
+        s.Zoom(0, "st4item_Cloth");
         var room = s.Rooms[2];
         Thing<SpriteRenderer>("Gimmic_UpHeroDesk", room);
         Thing<SpriteRenderer>("Gimmic_UpHeroDrawer", room);
@@ -106,9 +102,7 @@ public static partial class StageBlocks
         Thing<SpriteRenderer>("ZoomPegasusssitem", drawer).transform.parent = open.transform;
         Set(s.Stage, "closeHeroDrawer", new[] { closed });
         Set(s.Stage, "openHeroDrawer", new[] { open });
-        var pegasus = s.ItemUp("st4itemPegasus");
-        Thing<SpriteRenderer>("ItemPegasus", pegasus);
-        s.ItemSprite(1, "st4itemPegasus", pegasus);
+        s.Zoom(1, "st4itemPegasus", "ItemPegasus");
     }
 
     /// <summary>Stage5: villager A, the father and villager B lead to the father's word tenkey; the word gives the jewel and frees the wizard.
@@ -129,8 +123,6 @@ public static partial class StageBlocks
         Set(s.Stage, "tenkeyDownBtn", new tk2dSprite[3]);
         Set(s.Stage, "tapTenkeyCount", new int[3]);
         Set(s.Stage, "answer", new[] { 8, 1, 2 });
-        var jewel = s.ItemUp("st5itemjewel");
-        Thing<SpriteRenderer>("ItemJewel", jewel);
-        s.ItemSprite(0, "st5itemjewel", jewel);
+        s.Zoom(0, "st5itemjewel", "ItemJewel");
     }
 }

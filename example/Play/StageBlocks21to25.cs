@@ -31,7 +31,7 @@ public static partial class StageBlocks
         protectedBox.collider.enabled = false;
         Set(s.Stage, "protectedBox", protectedBox);
         Set(s.Stage, "InToBoxItem", Thing<SpriteRenderer>("st21questitemssitem", box, active: false));
-        s.ItemSprite(0, "st21itemKey", s.ItemUp("st21itemKey"));
+        s.Zoom(0, "st21itemKey");
         Thing<SpriteRenderer>("ItemQuestItem", s.ItemUp("st21questitem"));
     }
 
@@ -62,18 +62,14 @@ public static partial class StageBlocks
         Set(s.Stage, "tnkeyOkBtn", Thing<SpriteRenderer>("TenkeyOkBtn", tenkey));
         Set(s.Stage, "tapTenkeyCount", new int[4]);
         Set(s.Stage, "tenkeyAnswer", new[] { 2, 0, 1, 5 });
-        s.ItemSprite(0, "st22itemKey", s.ItemUp("st22itemKey"));
-        var box = s.ItemUp("st22itemBox");
-        s.ItemSprite(3, "st22itemBox", box);
-        Thing<SpriteRenderer>("KeyHole", box);
+        s.Zoom(0, "st22itemKey");
+        var box = s.Zoom(3, "st22itemBox", "KeyHole");
         var protectedBox = Thing<tk2dSprite>("st22itemBox", box);
         protectedBox.collider.enabled = false;
         Set(s.Stage, "protectedBox", protectedBox);
         Set(s.Stage, "InToBoxItem", Thing<SpriteRenderer>("st22Bonessitem", box, active: false));
-        var bone = s.ItemUp("st22itemBone");
-        s.ItemSprite(1, "st22itemBone", bone);
-        Thing<SpriteRenderer>("ItemBone", bone);
-        s.ItemSprite(2, "st22questitem", s.ItemUp("st22questitem"));
+        s.Zoom(1, "st22itemBone", "ItemBone");
+        s.Zoom(2, "st22questitem");
     }
 
     /// <summary>Stage23: the holy water on the tool shop's account book, the word lock of the tool box, the accessory for エリーナ.
@@ -93,13 +89,9 @@ public static partial class StageBlocks
         Set(s.Stage, "hitnOnBook", hint);
         var toolBox = ToolBoxLock(s, shop, "st23accessoryssitem", 1, 3, 4);
         Set(s.Stage, "shin", new[] { Thing<tk2dSprite>("Shin0", shop, false), Thing<tk2dSprite>("Shin1", book, false), Thing<tk2dSprite>("Shin2", toolBox, false) });
-        var water = s.ItemUp("st12bottle1");
-        s.ItemSprite(0, "st12bottle1", water);
-        Thing<SpriteRenderer>("ItemHolyWather", water);
-        var accessory = s.ItemUp("st23itemAccessory");
-        s.ItemSprite(1, "st23itemAccessory", accessory);
-        Thing<SpriteRenderer>("ItemAccessory", accessory);
-        s.ItemSprite(2, "st23questitem", s.ItemUp("st23questitem"));
+        s.Zoom(0, "st12bottle1", "ItemHolyWather");
+        s.Zoom(1, "st23itemAccessory", "ItemAccessory");
+        s.Zoom(2, "st23questitem");
     }
 
     /// <summary>Stage24: the arrow in the back street, the word lock of the tool box with the bow inside, the bow and arrow for 村人A.
@@ -115,14 +107,10 @@ public static partial class StageBlocks
         Thing<SpriteRenderer>("Gimmic_UpAccountBook", shop);
         s.UpView("UpAccountBook");
         ToolBoxLock(s, shop, "st24itemBowssitem", 5, 1, 8);
-        var arrow = s.ItemUp("st24itemArrow");
-        s.ItemSprite(0, "st24itemArrow", arrow);
-        Thing<SpriteRenderer>("ItemArrow", arrow);
-        var bow = s.ItemUp("st24itemBow");
-        s.ItemSprite(1, "st24itemBow", bow);
-        Thing<SpriteRenderer>("ItemBow", bow);
-        s.ItemSprite(2, "st24itemBowAndArrow", s.ItemUp("st24itemBowAndArrow"));
-        s.ItemSprite(3, "st24questitem", s.ItemUp("st24questitem"));
+        s.Zoom(0, "st24itemArrow", "ItemArrow");
+        s.Zoom(1, "st24itemBow", "ItemBow");
+        s.Zoom(2, "st24itemBowAndArrow");
+        s.Zoom(3, "st24questitem");
     }
 
     /// <summary>Stage25: the king's frozen box, opened by the wizard, the warrior and the hero in turn, and the five-letter word lock.
@@ -144,7 +132,7 @@ public static partial class StageBlocks
             s.ItemSprite(i, "st25item" + names[i], up);
             Thing<SpriteRenderer>("Item" + names[i], up);
         }
-        s.ItemSprite(3, "st25itemmemo", s.ItemUp("st25itemmemo"));
+        s.Zoom(3, "st25itemmemo");
     }
 
     /// <summary>The tool shop's box (Gimmic_UpToolBox, toolBox[0]) and its up-view: the box that opens once the word is right,

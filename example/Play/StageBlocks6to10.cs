@@ -26,7 +26,7 @@ public static partial class StageBlocks
         marks[1].Hide();
         marks[2].Hide();
         Set(s.Stage, "eventMarkPar", marks);
-        s.ItemSprite(0, "st6itemCup", s.ItemUp("st6itemCup"));
+        s.Zoom(0, "st6itemCup");
         Thing<SpriteRenderer>("Gimmic_UpDragBarrel", store);
         s.UpView("UpDragBarrel");
         Thing<SpriteRenderer>("Gimmic_UpDragDrawerst6", store);
@@ -52,10 +52,8 @@ public static partial class StageBlocks
         Set(s.Stage, "answer", new[] { 2, 0, 3, 1, 1, 2 });
         Set(s.Stage, "hintArrow", new[] { Thing<SpriteRenderer>("HintArrow", view, false) });
         Set(s.Stage, "bgCloth", Thing<SpriteRenderer>("st4item_Clothssitem", view, true, false));
-        var cloth = s.ItemUp("st4item_Cloth");
-        s.ItemSprite(0, "st4item_Cloth", cloth);
-        Thing<SpriteRenderer>("ItemCloth", cloth);
-        s.ItemSprite(1, "st7itemLeaf", s.ItemUp("st7itemLeaf"));
+        s.Zoom(0, "st4item_Cloth", "ItemCloth");
+        s.Zoom(1, "st7itemLeaf");
     }
 
     /// <summary>Stage8: the hero's clock hides the leaf. The key on the bar's notice board opens the hero's drawer with a
@@ -130,12 +128,8 @@ public static partial class StageBlocks
         }
         Set(s.Stage, "answer", new[] { 2, 4, 1, 3 });
         Set(s.Stage, "itemLeaf", Thing<SpriteRenderer>("st9itemLeafssitem", view, true, false));
-        var wine = s.ItemUp("st9itemWine");
-        s.ItemSprite(0, "st9itemWine", wine);
-        Thing<SpriteRenderer>("ItemWine", wine);
-        var leaf = s.ItemUp("st9itemLeaf");
-        s.ItemSprite(1, "st9itemLeaf", leaf);
-        Thing<SpriteRenderer>("ItemLeaf", leaf);
+        s.Zoom(0, "st9itemWine", "ItemWine");
+        var leaf = s.Zoom(1, "st9itemLeaf", "ItemLeaf");
     }
 
     /// <summary>Stage10: the king gives an invisible box; after the castle's magic book the wizard shows it, and the 4×4
@@ -150,13 +144,9 @@ public static partial class StageBlocks
         Set(s.Stage, "bgMagicBook", Thing<SpriteRenderer>("BgMagicBook", castle));
         Set(s.Stage, "shin", new[] { Thing<tk2dSprite>("Shin0", castle, false) });
         s.UpView("UpMagicBook");
-        var box = s.ItemUp("st10itemInvisiblebox0");
-        s.ItemSprite(0, "st10itemInvisiblebox0", box);
-        Thing<SpriteRenderer>("ItemInVisibleBox", box);
+        s.Zoom(0, "st10itemInvisiblebox0", "ItemInVisibleBox");
         var grid = s.ItemUp("st10itemInvisiblebox1");
         Set(s.Stage, "grid", Enumerable.Range(0, 16).Select(i => Thing<SpriteRenderer>("LightGrid" + i, grid)).ToArray());
-        var leaf = s.ItemUp("st10itemLeaf");
-        s.ItemSprite(2, "st10itemLeaf", leaf);
-        Thing<SpriteRenderer>("ItemLeaf", leaf);
+        s.Zoom(2, "st10itemLeaf", "ItemLeaf");
     }
 }

@@ -216,6 +216,15 @@ public class StageScene
         return view.transform;
     }
 
+    /// <summary>An item's zoom, with the sprite Item + no that ItemGet reads and, where given, the thing taken in it.</summary>
+    public Transform Zoom(int no, string spriteName, string item = null)
+    {
+        var up = ItemUp(spriteName);
+        ItemSprite(no, spriteName, up);
+        if (item != null) Thing<SpriteRenderer>(item, up);
+        return up;
+    }
+
     /// <summary>The sprite "Item" + no that ItemManager.ItemGet reads the item's name from.</summary>
     public SpriteRenderer ItemSprite(int no, string spriteName, Transform parent, bool collider = false)
     {
