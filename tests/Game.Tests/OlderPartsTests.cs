@@ -15,8 +15,7 @@ public class OlderPartsTests
     {
         var printed = ClearStage1(new string[0], "tap SeceneSelect", "wait 1");
         Assert.Contains("[sound] Btn", printed);
-        Assert.Contains("Level 'stselect' (-1) couldn't be loaded", printed);
-        Assert.Equal("st1", Application.loadedLevelName);
+        Assert.Equal("StageSelect", Application.loadedLevelName);
         ClearStage1(new[] { "ClearStage=10" }, "tap SeceneNext", "wait 4");
         Assert.Equal("st1", Application.loadedLevelName);
         printed = ClearStage1(new string[0], "tap SeceneRetry", "wait 2");

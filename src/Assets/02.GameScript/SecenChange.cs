@@ -72,7 +72,7 @@ public class SeceneChange : MonoBehaviour {
 		Singleton<SoundManager>.Instance.PlaySE("Btn");
 		Screenchenge = true;
 		yield return new WaitForSeconds(0.3f);
-		Application.LoadLevel("stselect");
+		Application.LoadLevel("StageSelect");
 
 	}
 
