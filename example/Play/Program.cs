@@ -143,9 +143,8 @@ public static class Game
         var items = UnityEngine.Object.FindObjectOfType<ItemManager>();
         if (items != null && items.ItemName != null)
             Console.WriteLine("items: " + string.Join(", ", items.ItemName.Select((n, i) => n == "" ? "-" : n + (items.GetUsingItemName() == n ? " (chosen)" : ""))));
-        if (!Application.loadedLevelName.StartsWith("st"))
-            Console.WriteLine("shown: " + string.Join(", ", Engine.Objects().Where(g => g.activeInHierarchy).Select(g => g.GetComponent<UIWidget>())
-                .Where(w => w != null && w.enabled && w.alpha >= 0.5f && w.collider2D == null).Select(w => w.name)));
+        Console.WriteLine("shown: " + string.Join(", ", Engine.Objects().Where(g => g.activeInHierarchy).Select(g => g.GetComponent<UIWidget>())
+            .Where(w => w != null && w.enabled && w.alpha >= 0.5f && w.collider2D == null).Select(w => w.name)));
         Console.WriteLine("tappable: " + string.Join(", ", Tappable()));
     }
 
