@@ -134,9 +134,10 @@ public static partial class StageBlocks
 
     /// <summary>Stage10: the king gives an invisible box; after the castle's magic book the wizard shows it, and the 4×4
     /// lights-out inside (all 16 lit, the answer the code holds) gives the leaf and frees the warrior.
-    /// Picked here: the start room is the back street (0, the default), with the castle's door.</summary>
+    /// Picked here: the start room, the castle (6) where the king has called the hero, its door in the back street (0).</summary>
     public static void St10(StageScene s)
     {
+        Set(s.Stage, "startRoomName", RoomName.城);
         Doors(s, "Castle");
         var castle = s.Rooms[6];
         Thing<SpriteRenderer>("Character_King", castle);

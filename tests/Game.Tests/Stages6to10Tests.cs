@@ -70,7 +70,7 @@ public class Stages6to10Tests
     [Fact]
     public void Stage10_TheWizardShowsTheKingsBoxAndTheLightsOutFreesTheWarrior()
     {
-        Play.RunWith("st10", Wizard, "talk", "tap GoToCastle", "tap Character_King", "talk", "tap BgMagicBook", "wait 1", "tap BtnClose",
+        Play.RunWith("st10", Wizard, "talk", "tap Character_King", "talk", "tap BgMagicBook", "wait 1", "tap BtnClose",
             "tap BtnActionSelect", "tap BtnWizard", "tap BtnSelectClose", "tap OwnItemBox1", "tap OwnItemBox1", "wait 1",
             "tap ItemInVisibleBox", "wait 1", "tap LightGrid1", "tap LightGrid7", "tap LightGrid8", "wait 1");
         Assert.True(Play.Find<BoxCollider>("LightGrid0").enabled);
