@@ -125,7 +125,7 @@ public static partial class StageBlocks
         Set(s.Stage, "answer", new[] { 1, 6, 3 });
         Set(s.Stage, "questItem", Thing<SpriteRenderer>("st15questitemssitem", box, true, false));
         var phone = s.ItemUp("st15itemPhone");
-        Set(s.Stage, "phoneKey", new[] { 5, 9, 7, 6, 2, 1, 8, 3, 4 }.Select(n => Thing<tk2dSprite>("PhoneKey" + n, phone)).ToArray());
+        Set(s.Stage, "phoneKey", Enumerable.Range(1, 9).Select(n => Thing<tk2dSprite>("PhoneKey" + n, phone)).ToArray());
         s.ItemSprite(0, "st15itemPhone", phone);
         s.Zoom(1, "st15questitem", "ItemQuestItem");
     }
