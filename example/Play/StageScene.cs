@@ -136,7 +136,9 @@ public class StageScene
         menuBlocker.enabled = false;
         var hint = Button("BtnHintClose", ui, 0.6f, 9.2f, -6.5f, UI, "HideHint");
         Set(UI, "hintObj", Add<AdWebViewMenu>(Obj("HintWebView", ui)));
-        Set(UI, "locationName", Widget<UISprite>("LocationName", ui, 3.2f, 9.2f, -4));
+        var location = Widget<UISprite>("LocationName", ui, 3.2f, 9.2f, -4);
+        location.spriteName = "ui_location_01";
+        Set(UI, "locationName", location);
         var input = Obj("UIInput", ui, 3.2f, 6.0f, -4, false);
         Set(UI, "uiInput", input);
         Set(UI, "playerInput", Add<UIInput>(input));
