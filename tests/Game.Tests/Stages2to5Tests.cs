@@ -81,7 +81,9 @@ public class Stages2to5Tests
     [Fact]
     public void MenuOpensAndCloses_ItsHintShowsAndHides()
     {
-        Play.Run("st2", "talk", "tap BtnMenu");
+        Play.Run("st2", "talk");
+        Assert.Null(GameObject.Find("BtnHintClose"));
+        Play.Then("tap BtnMenu");
         Assert.NotNull(GameObject.Find("Menu"));
         Assert.Null(GameObject.Find("BtnLeft"));
         Play.Then("tap BtnHint");

@@ -148,6 +148,7 @@ public class UIManager : Singleton<UIManager> {
 		menuCollider = inActivs[EscapeGameData.EscapeGame.GetIntEnum(InActive.menuCollider)];
 		wordsCollider = inActivs[EscapeGameData.EscapeGame.GetIntEnum(InActive.wordsCollider)];
 		hint = inActivs[EscapeGameData.EscapeGame.GetIntEnum(InActive.hint)];
+		HintOff();
 		
 		SetStageNo();
 		StartCoroutine("DisableJoint");
