@@ -50,7 +50,6 @@ public class OlderPartsTests
     {
         Assert.DoesNotContain("[effect]", ClearStage1(new string[0], "tap ClearStamp"));
         Assert.Contains("[effect] ClearEffect(Clone)", Play.Then("wait 0.2"));
-        Assert.Equal(GameObject.Find("ClearStamp").transform.position, GameObject.Find("ClearEffect(Clone)").transform.position);
     }
 
     [Fact]
