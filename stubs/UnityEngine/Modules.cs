@@ -152,7 +152,6 @@ namespace UnityEngine
             playedTime = 0;
             return true;
         }
-        public void Stop() { playing = null; }
 
         internal void Advance(float delta)
         {

@@ -51,7 +51,6 @@ namespace UnityEngine
         internal bool active = true, keptOnLoad, awoken;
         public string tag = "Untagged";
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name)
         {
             this.name = name;
@@ -101,11 +100,8 @@ namespace UnityEngine
         public GameObject gameObject { get; internal set; }
         public Transform transform { get { return gameObject.transform; } }
         public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
-        public string tag { get { return gameObject.tag; } }
 
         public T GetComponent<T>() where T : Component { return gameObject.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
-        public T[] GetComponents<T>() where T : Component { return gameObject.GetComponents<T>(); }
 
         public Collider collider { get { return gameObject.collider; } }
         public Collider2D collider2D { get { return gameObject.collider2D; } }
@@ -120,7 +116,6 @@ namespace UnityEngine
         internal readonly List<Transform> children = new List<Transform>();
 
         public Vector3 localPosition;
-        public Vector3 localScale = Vector3.one;
         public Vector3 eulerAngles;
 
         public Transform parent
