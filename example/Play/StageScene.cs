@@ -36,7 +36,7 @@ public class StageScene
         using (var reader = new System.IO.StreamReader(assembly.GetManifestResourceStream(resource)))
         {
             var data = ScriptableObject.CreateInstance<GameData>();
-            JsonUtility.FromJsonOverwrite(reader.ReadToEnd(), data);
+            AssetReader.FromJsonOverwrite(reader.ReadToEnd(), data);
             return data;
         }
     }
