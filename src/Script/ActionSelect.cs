@@ -76,7 +76,6 @@ public class ActionSelect : Singleton<ActionSelect> {
 	}
 
 	private void Select(CharacterName _name) {
-		if(!IsRelease(_name)) return;
 		ChosingCharacter = _name;
 		IsNowChosing = true;
 		if(afterSelectCharacterDelegate != null) afterSelectCharacterDelegate();
