@@ -1,4 +1,4 @@
-// The engine's part: the blocks of stages 11–15, what each stage's code reads (shared/stages/stageN.md, section 2).
+// The engine's part: the blocks of stages 11–15, the objects, fields and start state each stage's code reads.
 using System.Linq;
 using EscapeGameData;
 using UnityEngine;
@@ -20,7 +20,7 @@ public static partial class StageBlocks
         Set(s.Stage, "hitMarks", new[] { Thing<SpriteRenderer>("HitMark0", curtain, false).gameObject, Thing<SpriteRenderer>("HitMark1", curtain, false, false).gameObject });
         var bg = Thing<tk2dSprite>("Gimmic_UpSt11TownBox", s.Rooms[1]);
         var box = s.UpView("UpSt11TownBox");
-        Set(s.Stage, "townBox", new[] { bg, Parts.Shut<tk2dSprite>("TownBox", box) });
+        Set(s.Stage, "townBox", new[] { bg, Shut<tk2dSprite>("TownBox", box) });
         Set(s.Stage, "wordBtns", Enumerable.Range(0, 3).Select(i => Thing<SpriteRenderer>("WordBtn" + i, box)).ToArray());
         Set(s.Stage, "wordPlate", Enumerable.Range(0, 3).Select(i => Thing<tk2dSprite>("WordPlate" + i, box, false)).ToArray());
         Set(s.Stage, "answer", new[] { 1, 5, 8 });
@@ -39,7 +39,7 @@ public static partial class StageBlocks
         var bg = Thing<tk2dSprite>("Gimmic_UpToolBox", shop);
         Thing<SpriteRenderer>("Gimmic_UpAccountBook", shop);
         var box = s.UpView("UpToolBox");
-        Set(s.Stage, "toolbox", new[] { bg, Parts.Shut<tk2dSprite>("ToolBox", box) });
+        Set(s.Stage, "toolbox", new[] { bg, Shut<tk2dSprite>("ToolBox", box) });
         Set(s.Stage, "colorBtn", Enumerable.Range(0, 4).Select(i => Thing<SpriteRenderer>("ColorBtn" + i, box)).ToArray());
         Set(s.Stage, "answer", new[] { 6, 4, 6, 1 });
         Set(s.Stage, "questItem", Thing<SpriteRenderer>("st12questitemssitem", box, true, false));
@@ -93,7 +93,7 @@ public static partial class StageBlocks
         Thing<SpriteRenderer>("Gimmic_UpNoticeBoard", bar);
         s.UpView("UpNoticeBoard");
         var box = s.UpView("UpWoodBox");
-        Set(s.Stage, "woodBox", new[] { Parts.Shut<tk2dSprite>("WoodBox", box) });
+        Set(s.Stage, "woodBox", new[] { Shut<tk2dSprite>("WoodBox", box) });
         Set(s.Stage, "wordBtns", Enumerable.Range(0, 4).Select(i => Thing<SpriteRenderer>("WordBtn" + i, box)).ToArray());
         Set(s.Stage, "wordPlate", Enumerable.Range(0, 4).Select(i => Thing<tk2dSprite>("WordPlate" + i, box, false)).ToArray());
         Set(s.Stage, "answer", new[] { 2, 4, 0, 5 });
@@ -118,7 +118,7 @@ public static partial class StageBlocks
         Set(s.Stage, "eventMarkPar", new[] { Mark("EventMark0", s.Rooms[0]) });
         var bg = Thing<tk2dSprite>("Gimmic_UpSt15HeroRoomBox", s.Rooms[2]);
         var box = s.UpView("UpSt15HeroRoomBox");
-        Set(s.Stage, "heroRoomBox", new[] { bg, Parts.Shut<tk2dSprite>("HeroRoomBox", box) });
+        Set(s.Stage, "heroRoomBox", new[] { bg, Shut<tk2dSprite>("HeroRoomBox", box) });
         Set(s.Stage, "onBoxTenkey", Thing<SpriteRenderer>("OnBoxTenkey", box).gameObject);
         Set(s.Stage, "onBoxHint", Thing<SpriteRenderer>("OnBoxHint", box, false));
         Set(s.Stage, "phoneTypeBtn", Enumerable.Range(1, 9).Select(i => Thing<tk2dSprite>("PhoneTypeBtn" + i, box)).ToArray());
@@ -128,17 +128,5 @@ public static partial class StageBlocks
         Set(s.Stage, "phoneKey", Enumerable.Range(1, 9).Select(n => Thing<tk2dSprite>("PhoneKey" + n, phone)).ToArray());
         s.ItemSprite(0, "st15itemPhone", phone);
         s.Zoom(1, "st15questitem", "ItemQuestItem");
-    }
-}
-
-/// <summary>What stages 11–15 hold alike.</summary>
-file static class Parts
-{
-    /// <summary>A box lid whose collider the lock's match turns on.</summary>
-    public static T Shut<T>(string name, Transform view) where T : Component
-    {
-        var lid = Thing<T>(name, view);
-        lid.collider.enabled = false;
-        return lid;
     }
 }

@@ -1,4 +1,4 @@
-// The engine's part: the blocks of stages 16–20, what each stage's code reads (shared/stages/stageN.md, section 2).
+// The engine's part: the blocks of stages 16–20, the objects, fields and start state each stage's code reads.
 // The leftover Stage16 copies of stages 17–20 (st16questitemssitem, ItemQuestItem, HeroRoomBox) are left out:
 // nothing in their code leads there, and they would clear the stage at once.
 using System.Linq;
@@ -14,7 +14,7 @@ public static partial class StageBlocks
     public static void St16(StageScene s)
     {
         Set(s.Player, "スワイプを使うか", PlayerAction.isUseSwipe.使用しない);
-        Thing<SpriteRenderer>("GoToDragStore", s.Rooms[1]);
+        Doors(s, "DragStore");
         var store = s.Rooms[5];
         Thing<SpriteRenderer>("Character_Elieza", store);
         Thing<SpriteRenderer>("Gimmic_UpDragBarrel", store);
@@ -29,9 +29,7 @@ public static partial class StageBlocks
         Animated(seeSaw.gameObject, "st16LeftLeanSeeSaw", 0.3f);
         Animated(seeSaw.gameObject, "st16RightLeanSeeSaw", 0.3f);
         Set(s.Stage, "seeSawBar", seeSaw);
-        var chest = Thing<tk2dSprite>("HeroRoomBox", box);
-        chest.collider.enabled = false;
-        Set(s.Stage, "heroRoomBox", new[] { chest });
+        Set(s.Stage, "heroRoomBox", new[] { Shut<tk2dSprite>("HeroRoomBox", box) });
         Set(s.Stage, "questItem", Thing<SpriteRenderer>("st16questitemssitem", box, active: false));
         Set(s.Stage, "answer", new[] { 1, 0, 0, 1, 0 });
         s.Zoom(1, "st16questitem", "ItemQuestItem");
@@ -43,21 +41,15 @@ public static partial class StageBlocks
     public static void St17(StageScene s)
     {
         var street = s.Rooms[1];
-        Thing<SpriteRenderer>("GoToDragStore", street);
-        Thing<SpriteRenderer>("GoToChurch", street);
-        Thing<SpriteRenderer>("GoToCastle", s.Rooms[0]);
+        Doors(s, "DragStore", "Church", "Castle");
         var cured = Thing<SpriteRenderer>("CuredMan", street, false);
         cured.color = new Color(1, 1, 1, 0);
         Set(s.Stage, "bgCharacter", new[] { Thing<SpriteRenderer>("Character_RockMan", street), cured });
         Thing<SpriteRenderer>("Character_Elieza", s.Rooms[5]);
         Thing<SpriteRenderer>("Character_Father", s.Rooms[7]);
-        var marks = new[] { street, s.Rooms[5], s.Rooms[7] }.Select((r, i) => Thing<SpriteRenderer>("EventMark" + i, r, false)).ToArray();
-        marks[1].enabled = marks[2].enabled = false;
-        Set(s.Stage, "eventMarkPar", marks);
+        Set(s.Stage, "eventMarkPar", new[] { Mark("EventMark0", street), Mark("EventMark1", s.Rooms[5], false), Mark("EventMark2", s.Rooms[7], false) });
         Set(s.Stage, "curtain", Thing<tk2dSprite>("CastleCurtain", s.Rooms[6]));
-        var hint = Thing<SpriteRenderer>("WallHintMark", s.Rooms[6], false);
-        hint.enabled = false;
-        Set(s.Stage, "wallHintMark", hint);
+        Set(s.Stage, "wallHintMark", Mark("WallHintMark", s.Rooms[6], false));
         var book = s.ItemUp("st17itemBook");
         s.ItemSprite(0, "st17itemBook", book);
         Set(s.Stage, "magicBook", new[] { Thing<SpriteRenderer>("ItemMagicBook", book), Thing<SpriteRenderer>("MagicBookOpen", book, false, false) });
@@ -80,10 +72,10 @@ public static partial class StageBlocks
     public static void St18(StageScene s)
     {
         Set(s.Player, "スワイプを使うか", PlayerAction.isUseSwipe.使用しない);
-        Thing<SpriteRenderer>("GoToBar", s.Rooms[0]);
+        Doors(s, "Bar");
         Set(s.Stage, "placeVillagerA", GameTextData.PlaceVillagerA.酒場);
         Set(s.Stage, "bgVillageA", Thing<SpriteRenderer>("Character_VillagerA", s.Rooms[3]));
-        Set(s.Stage, "eventMarkPar", new[] { Thing<SpriteRenderer>("EventMark0", s.Rooms[3], false) });
+        Set(s.Stage, "eventMarkPar", new[] { Mark("EventMark0", s.Rooms[3]) });
         s.Zoom(0, "st14itemprotectcheese", "ItemProtectBox");
         var box = s.ItemUp("st18ItemBox");
         Set(s.Stage, "slideBar", new[] { 0.5f, -0.4f, 0.6f }.Select((y, i) =>
@@ -102,15 +94,11 @@ public static partial class StageBlocks
     /// Picked here: the word ホウキ (2 7 5 in the code's letters); the start room stays the back street.</summary>
     public static void St19(StageScene s)
     {
-        Thing<SpriteRenderer>("GoToCastle", s.Rooms[0]);
-        Thing<SpriteRenderer>("GoToBar", s.Rooms[0]);
-        Thing<SpriteRenderer>("GoToDragStore", s.Rooms[1]);
+        Doors(s, "Castle", "Bar", "DragStore");
         var store = s.Rooms[5];
         Thing<SpriteRenderer>("Character_Kight", s.Rooms[6]);
         Thing<SpriteRenderer>("Character_Elieza", store);
-        var marks = new[] { Thing<SpriteRenderer>("EventMark0", s.Rooms[6], false), Thing<SpriteRenderer>("EventMark1", store, false) };
-        marks[1].enabled = false;
-        Set(s.Stage, "eventMarkPar", marks);
+        Set(s.Stage, "eventMarkPar", new[] { Mark("EventMark0", s.Rooms[6]), Mark("EventMark1", store, false) });
         Thing<SpriteRenderer>("BgUpStoneBox", store);
         var shine = Thing<tk2dSprite>("StoneBoxMark", store, false);
         shine.Hide();
@@ -135,16 +123,14 @@ public static partial class StageBlocks
         var street = s.Rooms[0];
         var shop = s.Rooms[4];
         Thing<SpriteRenderer>("Character_VillagerA", street);
-        Set(s.Stage, "eventMarkPar", new[] { Thing<SpriteRenderer>("EventMark0", street, false) });
-        Thing<SpriteRenderer>("GoToToolShop", street);
+        Set(s.Stage, "eventMarkPar", new[] { Mark("EventMark0", street) });
+        Doors(s, "ToolShop");
         var bgChest = Thing<tk2dSprite>("Gimmic_UpToolBox", shop);
         Set(s.Stage, "shin", new[] { Thing<tk2dSprite>("ToolBoxMark", shop, false) });
         Thing<SpriteRenderer>("Gimmic_UpAccountBook", shop);
         s.UpView("UpAccountBook");
         var view = s.UpView("UpToolBox");
-        var chest = Thing<tk2dSprite>("ToolBox", view);
-        chest.collider.enabled = false;
-        Set(s.Stage, "toolBox", new[] { bgChest, chest });
+        Set(s.Stage, "toolBox", new[] { bgChest, Shut<tk2dSprite>("ToolBox", view) });
         Set(s.Stage, "hintWordOnBox", Thing<SpriteRenderer>("HintWordOnBox", view, false));
         Set(s.Stage, "InToBoxItem", Thing<SpriteRenderer>("st20armorssitem", view, active: false));
         Set(s.Stage, "wordBtn", Enumerable.Range(0, 3).Select(i => Thing<SpriteRenderer>("WordBtn" + i, view)).ToArray());

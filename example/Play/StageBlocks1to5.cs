@@ -1,4 +1,4 @@
-// The engine's part: the blocks of stages 1–5, what each stage's code reads (shared/stages/stageN.md, section 2).
+// The engine's part: the blocks of stages 1–5, the objects, fields and start state each stage's code reads.
 using System.Linq;
 using EscapeGameData;
 using UnityEngine;
@@ -17,9 +17,7 @@ public static partial class StageBlocks
         Set(s.Stage, "announsArrow", Thing<SpriteRenderer>("AnnounsArrow", street, false));
         var view = s.UpView("UpDrugStoreDoor");
         Set(s.Stage, "ivy", new[] { Thing<SpriteRenderer>("ivy0", view), Thing<SpriteRenderer>("ivy1", view, false) });
-        var door = Thing<SpriteRenderer>("GoToDragStore", view);
-        door.collider.enabled = false;
-        Set(s.Stage, "door", door.gameObject);
+        Set(s.Stage, "door", Shut<SpriteRenderer>("GoToDragStore", view).gameObject);
     }
 
     /// <summary>The street doors "GoTo" + name (with no names, all six): the bar's, tool shop's and castle's off the back
@@ -30,12 +28,20 @@ public static partial class StageBlocks
         foreach (var name in names) Thing<SpriteRenderer>("GoTo" + name, s.Rooms[name == "ToolShop" || name == "Bar" || name == "Castle" ? 0 : 1]);
     }
 
-    /// <summary>An event mark by a character: a sprite with no collider, shown or hidden at the start.</summary>
+    /// <summary>A sprite with no collider (an event mark, a hint, a gauge), shown or hidden at the start.</summary>
     static SpriteRenderer Mark(string name, Transform room, bool shown = true)
     {
         var mark = Thing<SpriteRenderer>(name, room, false);
         mark.enabled = shown;
         return mark;
+    }
+
+    /// <summary>A lid, a box or a door whose collider the code turns on later.</summary>
+    static T Shut<T>(string name, Transform view) where T : Component
+    {
+        var lid = Thing<T>(name, view);
+        lid.collider.enabled = false;
+        return lid;
     }
 
     /// <summary>Stage2: the wizard and Elieza at the drug store; the branch under the cloth in its drawer.
@@ -96,8 +102,7 @@ public static partial class StageBlocks
         var drawer = s.UpView("UpHeroDrawer");
         Set(s.Stage, "patternBtn", Enumerable.Range(0, 4).Select(i => Thing<SpriteRenderer>("PatternBtn" + i, drawer)).ToArray());
         Set(s.Stage, "answerPattern", new[] { 0, 2, 1, 3, 2 });
-        var closed = Thing<SpriteRenderer>("CloseHeroDrawer0", drawer);
-        closed.collider.enabled = false;
+        var closed = Shut<SpriteRenderer>("CloseHeroDrawer0", drawer);
         var open = Thing<SpriteRenderer>("OpenHeroDrawer0", drawer, true, false);
         Thing<SpriteRenderer>("ZoomPegasusssitem", drawer).transform.parent = open.transform;
         Set(s.Stage, "closeHeroDrawer", new[] { closed });

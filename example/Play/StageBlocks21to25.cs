@@ -1,4 +1,4 @@
-// The engine's part: the blocks of stages 21–25, what each stage's code reads (shared/stages/stageN.md, section 2).
+// The engine's part: the blocks of stages 21–25, the objects, fields and start state each stage's code reads.
 using System.Linq;
 using EscapeGameData;
 using UnityEngine;
@@ -12,24 +12,22 @@ public static partial class StageBlocks
     public static void St21(StageScene s)
     {
         Set(s.Stage, "startRoomName", RoomName.道具屋);
-        Thing<SpriteRenderer>("GoToToolShop", s.Rooms[0]);
+        Doors(s, "ToolShop");
         var shop = s.Rooms[4];
         Thing<SpriteRenderer>("Character_Alon", shop);
-        Set(s.Stage, "eventMarkPar", new[] { Thing<SpriteRenderer>("EventMark0", shop, false) });
+        Set(s.Stage, "eventMarkPar", new[] { Mark("EventMark0", shop) });
         Set(s.Stage, "onShelfBox", new[] { Thing<SpriteRenderer>("CurseBox", shop), Thing<SpriteRenderer>("GaugeBox", shop, active: false) });
         Set(s.Stage, "shin", new[] { Thing<tk2dSprite>("Shin0", shop, false) });
         var curse = s.UpView("UpCurseBox");
         Set(s.Stage, "curseBox", new[] { Thing<SpriteRenderer>("CurseBox0", curse), Thing<SpriteRenderer>("CurseBox1", curse, false, false) });
         Set(s.Stage, "beetBtn", new[] { Thing<SpriteRenderer>("BeetBtn0", curse), Thing<SpriteRenderer>("BeetBtn1", curse) });
         foreach (var colour in new[] { "red", "blue" })
-            Set(s.Stage, colour + "Gauge", Enumerable.Range(0, 7).Select(i => { var g = Thing<SpriteRenderer>(colour + "Gauge" + i, curse, false); g.enabled = false; return g; }).ToArray());
+            Set(s.Stage, colour + "Gauge", Enumerable.Range(0, 7).Select(i => Mark(colour + "Gauge" + i, curse, false)).ToArray());
         Set(s.Stage, "showGaugeCount", 1);
         Set(s.Stage, "disableTime", 5f);
         var box = s.UpView("UpSt21ProtectedBox");
         Thing<SpriteRenderer>("KeyHole", box);
-        var protectedBox = Thing<tk2dSprite>("St21ProtectedBox", box);
-        protectedBox.collider.enabled = false;
-        Set(s.Stage, "protectedBox", protectedBox);
+        Set(s.Stage, "protectedBox", Shut<tk2dSprite>("St21ProtectedBox", box));
         Set(s.Stage, "InToBoxItem", Thing<SpriteRenderer>("st21questitemssitem", box, active: false));
         s.Zoom(0, "st21itemKey");
         Thing<SpriteRenderer>("ItemQuestItem", s.ItemUp("st21questitem"));
@@ -45,16 +43,12 @@ public static partial class StageBlocks
         Thing<SpriteRenderer>("Character_King", castle);
         Thing<SpriteRenderer>("Gimmic_UpCastleCarpet", castle);
         Thing<SpriteRenderer>("Character_VillagerB", s.Rooms[0]);
-        Thing<SpriteRenderer>("GoToCastle", s.Rooms[0]);
-        var marks = new[] { Thing<SpriteRenderer>("EventMark0", castle, false), Thing<SpriteRenderer>("EventMark1", castle, false) };
-        marks[1].enabled = false;
-        Set(s.Stage, "eventMarkPar", marks);
+        Doors(s, "Castle");
+        Set(s.Stage, "eventMarkPar", new[] { Mark("EventMark0", castle), Mark("EventMark1", castle, false) });
         var carpet = s.UpView("UpCastleCarpet");
         Thing<SpriteRenderer>("SetKey", carpet);
         Thing<SpriteRenderer>("SetBone", carpet);
-        var floor = new[] { Thing<SpriteRenderer>("OnFloorBone", carpet, false), Thing<SpriteRenderer>("OnFloorKey", carpet, false) };
-        foreach (var f in floor) f.enabled = false;
-        Set(s.Stage, "onFloorItem", floor);
+        Set(s.Stage, "onFloorItem", new[] { Mark("OnFloorBone", carpet, false), Mark("OnFloorKey", carpet, false) });
         var tenkey = s.UpView("UpWordTenkey");
         Set(s.Stage, "tenkeyUpBtn", Enumerable.Range(0, 4).Select(i => Thing<SpriteRenderer>("TenkeyBtnUp" + i, tenkey)).ToArray());
         Set(s.Stage, "tenkeyNumber", Enumerable.Range(0, 4).Select(i => Thing<tk2dSprite>("TenkeyNumber" + i, tenkey, false)).ToArray());
@@ -64,9 +58,7 @@ public static partial class StageBlocks
         Set(s.Stage, "tenkeyAnswer", new[] { 2, 0, 1, 5 });
         s.Zoom(0, "st22itemKey");
         var box = s.Zoom(3, "st22itemBox", "KeyHole");
-        var protectedBox = Thing<tk2dSprite>("st22itemBox", box);
-        protectedBox.collider.enabled = false;
-        Set(s.Stage, "protectedBox", protectedBox);
+        Set(s.Stage, "protectedBox", Shut<tk2dSprite>("st22itemBox", box));
         Set(s.Stage, "InToBoxItem", Thing<SpriteRenderer>("st22Bonessitem", box, active: false));
         s.Zoom(1, "st22itemBone", "ItemBone");
         s.Zoom(2, "st22questitem");
@@ -77,7 +69,7 @@ public static partial class StageBlocks
     /// the holy water stands in the tool shop; the word ホウキ (tenkeyAnswer 1, 3, 4).</summary>
     public static void St23(StageScene s)
     {
-        foreach (var door in new[] { "GoToToolShop", "GoToBar" }) Thing<SpriteRenderer>(door, s.Rooms[0]);
+        Doors(s, "ToolShop", "Bar");
         Thing<SpriteRenderer>("Character_Eliena", s.Rooms[3]);
         var shop = s.Rooms[4];
         Thing<SpriteRenderer>("holybottlessitem", shop);
@@ -101,7 +93,7 @@ public static partial class StageBlocks
     {
         var street = s.Rooms[0];
         Thing<SpriteRenderer>("Character_VillagerA", street);
-        Thing<SpriteRenderer>("GoToToolShop", street);
+        Doors(s, "ToolShop");
         Set(s.Stage, "bgItemArrow", Thing<SpriteRenderer>("st24itemArrowssitem", street));
         var shop = s.Rooms[4];
         Thing<SpriteRenderer>("Gimmic_UpAccountBook", shop);
@@ -121,8 +113,8 @@ public static partial class StageBlocks
         Set(s.Stage, "startRoomName", RoomName.城);
         var castle = s.Rooms[6];
         Thing<SpriteRenderer>("Character_King", castle);
-        Thing<SpriteRenderer>("GoToCastle", s.Rooms[0]);
-        Set(s.Stage, "eventMarkPar", new[] { Thing<SpriteRenderer>("EventMark0", castle, false) });
+        Doors(s, "Castle");
+        Set(s.Stage, "eventMarkPar", new[] { Mark("EventMark0", castle) });
         Thing<SpriteRenderer>("Gimmic_UpGame", castle);
         WordLock(s, s.UpView("UpGame"), null, 2, 7, 5, 6, 7);
         var names = new[] { "ProtectIce", "ProtectBox", "ProtectMemo" };
@@ -140,9 +132,7 @@ public static partial class StageBlocks
     static Transform ToolBoxLock(StageScene s, Transform shop, string inBox, params int[] answer)
     {
         var view = s.UpView("UpToolBox");
-        var box = Thing<tk2dSprite>("ToolBox", view);
-        box.collider.enabled = false;
-        Set(s.Stage, "toolBox", new[] { Thing<tk2dSprite>("Gimmic_UpToolBox", shop), box });
+        Set(s.Stage, "toolBox", new[] { Thing<tk2dSprite>("Gimmic_UpToolBox", shop), Shut<tk2dSprite>("ToolBox", view) });
         Set(s.Stage, "hintOnBox", Thing<SpriteRenderer>("HintOnBox", view, false));
         Set(s.Stage, "InToBoxItem", Thing<SpriteRenderer>(inBox, view, active: false));
         WordLock(s, view, "WordBtn", answer);

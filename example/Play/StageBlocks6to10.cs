@@ -1,4 +1,4 @@
-// The engine's part: the blocks of stages 6–10, what each stage's code reads (shared/stages/stageN.md, section 2).
+// The engine's part: the blocks of stages 6–10, the objects, fields and start state each stage's code reads.
 using System.Linq;
 using EscapeGameData;
 using UnityEngine;
@@ -22,10 +22,7 @@ public static partial class StageBlocks
         fire.InVisible();
         Set(s.Stage, "potFire", fire);
         Thing<SpriteRenderer>("Character_Elieza", store);
-        var marks = new[] { Thing<SpriteRenderer>("EventMark0", bar, false), Thing<SpriteRenderer>("EventMark1", bar, false), Thing<SpriteRenderer>("EventMark2", store, false) };
-        marks[1].Hide();
-        marks[2].Hide();
-        Set(s.Stage, "eventMarkPar", marks);
+        Set(s.Stage, "eventMarkPar", new[] { Mark("EventMark0", bar), Mark("EventMark1", bar, false), Mark("EventMark2", store, false) });
         s.Zoom(0, "st6itemCup");
         Thing<SpriteRenderer>("Gimmic_UpDragBarrel", store);
         s.UpView("UpDragBarrel");
@@ -33,9 +30,8 @@ public static partial class StageBlocks
         var drawer = s.UpView("UpDragDrawerst6");
         Set(s.Stage, "colorBtn", Enumerable.Range(0, 4).Select(i => Thing<SpriteRenderer>("ColorBtn" + i, drawer)).ToArray());
         Set(s.Stage, "answer", new[] { 4, 1, 5, 3 });
-        var book = Thing<SpriteRenderer>("itemBookssitem", drawer);
+        var book = Shut<SpriteRenderer>("itemBookssitem", drawer);
         book.InVisible();
-        book.collider.enabled = false;
         Set(s.Stage, "magicBook", book);
         Thing<SpriteRenderer>("ItemBook", s.ItemUp("st6itemBook"));
     }
@@ -70,8 +66,7 @@ public static partial class StageBlocks
         Set(s.Stage, "shine", new[] { Thing<tk2dSprite>("Shine0", board, false) });
         var room = s.Rooms[2];
         Thing<SpriteRenderer>("KeyHole", room);
-        var close = Thing<SpriteRenderer>("CloseHeroDrawer0", room);
-        close.collider.enabled = false;
+        var close = Shut<SpriteRenderer>("CloseHeroDrawer0", room);
         var open = Thing<SpriteRenderer>("OpenHeroDrawer0", room, true, false);
         Set(s.Stage, "closeHeroDrawer", new[] { close });
         Set(s.Stage, "openHeroDrawer", new[] { open });
@@ -103,13 +98,10 @@ public static partial class StageBlocks
         Transform street = s.Rooms[0], bar = s.Rooms[3];
         Thing<SpriteRenderer>("Character_VillagerB", street);
         Set(s.Stage, "bgEliena", Thing<SpriteRenderer>("Character_Eliena", bar));
-        var marks = new[] { Thing<SpriteRenderer>("EventMark0", street, false), Thing<SpriteRenderer>("EventMark1", bar, false) };
-        marks[1].Hide();
-        Set(s.Stage, "eventMarkPar", marks);
+        Set(s.Stage, "eventMarkPar", new[] { Mark("EventMark0", street), Mark("EventMark1", bar, false) });
         Set(s.Stage, "bgRedWind", Thing<SpriteRenderer>("st9itemWinessitem", bar));
         var view = s.UpView("Upst9BarBox");
-        var box = Thing<tk2dSprite>("BarBox", view);
-        box.collider.enabled = false;
+        var box = Shut<tk2dSprite>("BarBox", view);
         Set(s.Stage, "barBox", new[] { Thing<tk2dSprite>("Gimmic_Upst9BarBox", bar, true, false), box });
         var gauge = Obj("OnBoxGauge", view);
         Set(s.Stage, "onBoxGauge", gauge);
@@ -129,7 +121,7 @@ public static partial class StageBlocks
         Set(s.Stage, "answer", new[] { 2, 4, 1, 3 });
         Set(s.Stage, "itemLeaf", Thing<SpriteRenderer>("st9itemLeafssitem", view, true, false));
         s.Zoom(0, "st9itemWine", "ItemWine");
-        var leaf = s.Zoom(1, "st9itemLeaf", "ItemLeaf");
+        s.Zoom(1, "st9itemLeaf", "ItemLeaf");
     }
 
     /// <summary>Stage10: the king gives an invisible box; after the castle's magic book the wizard shows it, and the 4×4
@@ -141,7 +133,7 @@ public static partial class StageBlocks
         Doors(s, "Castle");
         var castle = s.Rooms[6];
         Thing<SpriteRenderer>("Character_King", castle);
-        Set(s.Stage, "eventMarkPar", new[] { Thing<SpriteRenderer>("EventMark0", castle, false) });
+        Set(s.Stage, "eventMarkPar", new[] { Mark("EventMark0", castle) });
         Set(s.Stage, "bgMagicBook", Thing<SpriteRenderer>("BgMagicBook", castle));
         Set(s.Stage, "shin", new[] { Thing<tk2dSprite>("Shin0", castle, false) });
         s.UpView("UpMagicBook");
