@@ -40,4 +40,14 @@ static class Play
     public static T Find<T>(string name) where T : Component { return GameObject.Find(name).GetComponent<T>(); }
 
     public static bool Cleared(int stage) { return PlayerPrefs.GetString("ClearStage" + stage) == "Clear"; }
+
+    /// <summary>The stage is saved as cleared and its clear screen shows the stamp.</summary>
+    public static void AssertCleared(int stage)
+    {
+        Assert.True(Cleared(stage));
+        Assert.NotNull(GameObject.Find("ClearStamp"));
+    }
+
+    /// <summary>Each name tapped its number of times, in order.</summary>
+    public static string[] Taps(params (string name, int times)[] taps) { return taps.SelectMany(t => Enumerable.Repeat("tap " + t.name, t.times)).ToArray(); }
 }

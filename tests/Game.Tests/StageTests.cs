@@ -10,7 +10,6 @@ public class StageTests
             "tap BtnActionSelect", "tap BtnWizard", "tap BtnSelectClose", "tap ivy0", "wait 1");
         Assert.False(Play.Find<BoxCollider>("GoToDragStore").enabled);
         Play.Then("tap BtnActionSelect", "tap BtnHero", "tap BtnSelectClose", "tap ivy0", "wait 1", "tap GoToDragStore", "wait 3");
-        Assert.True(Play.Cleared(1));
-        Assert.NotNull(GameObject.Find("ClearStamp"));
+        Play.AssertCleared(1);
     }
 }

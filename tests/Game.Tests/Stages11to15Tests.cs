@@ -4,18 +4,10 @@ using Xunit;
 
 public class Stages11to15Tests
 {
-    static string[] Taps(string name, int n) { return Enumerable.Repeat("tap " + name, n).ToArray(); }
-
     static string[] Steps(params object[] steps) { return steps.SelectMany(s => s as string[] ?? new[] { (string)s }).ToArray(); }
 
-    static void AssertCleared(int stage)
-    {
-        Assert.True(Play.Cleared(stage));
-        Assert.NotNull(GameObject.Find("ClearStamp"));
-    }
-
     /// <summary>Stage 11 from the opening to the clear, the lock's first letter already at B.</summary>
-    static readonly string[] Route11 = Steps(Taps("WordBtn1", 5), Taps("WordBtn2", 8), "wait 0.3", "tap TownBox", "tap st11questitemssitem", "tap ItemQuestItem", "wait 3");
+    static readonly string[] Route11 = Steps(Play.Taps(("WordBtn1", 5), ("WordBtn2", 8)), "wait 0.3", "tap TownBox", "tap st11questitemssitem", "tap ItemQuestItem", "wait 3");
 
     [Fact]
     public void Stage11_TheLetterLockOpensTheTownBox()
@@ -24,7 +16,7 @@ public class Stages11to15Tests
         Assert.False(Play.Find<BoxCollider>("TownBox").enabled);
         Assert.Null(GameObject.Find("st11questitemssitem"));
         Play.Then(Route11);
-        AssertCleared(11);
+        Play.AssertCleared(11);
     }
 
     [Fact]
@@ -35,9 +27,9 @@ public class Stages11to15Tests
             "tap BtnReturn", "tap BtnLeft", "tap GoToToolShop", "tap Gimmic_UpAccountBook", "tap OwnItemBox1", "tap HintInk0", "wait 1.5",
             "tap BtnClose", "tap Gimmic_UpToolBox", "tap ColorBtn0", "tap ToolBox");
         Assert.False(Play.Find<BoxCollider>("ToolBox").enabled);
-        Play.Then(Steps(Taps("ColorBtn0", 5), Taps("ColorBtn1", 4), Taps("ColorBtn2", 6), "tap ColorBtn3", "wait 0.3",
+        Play.Then(Steps(Play.Taps(("ColorBtn0", 5), ("ColorBtn1", 4), ("ColorBtn2", 6)), "tap ColorBtn3", "wait 0.3",
             "tap ToolBox", "tap st12questitemssitem", "tap ItemQuestItem", "wait 3"));
-        AssertCleared(12);
+        Play.AssertCleared(12);
     }
 
     [Fact]
@@ -45,8 +37,8 @@ public class Stages11to15Tests
     {
         Play.Run("st13", "talk", "tap Gimmic_UpHeroClock", "tap ClockPinBtn0", "wait 0.5");
         Assert.True(Play.Find<SpriteRenderer>("Item1").enabled);
-        Play.Then(Steps(Taps("ClockPinBtn0", 2), Taps("ClockPinBtn1", 10), Taps("ClockPinBtn2", 6), "wait 1", "tap BtnClose2", "wait 3"));
-        AssertCleared(13);
+        Play.Then(Steps(Play.Taps(("ClockPinBtn0", 2), ("ClockPinBtn1", 10), ("ClockPinBtn2", 6)), "wait 1", "tap BtnClose2", "wait 3"));
+        Play.AssertCleared(13);
     }
 
     [Fact]
@@ -56,9 +48,9 @@ public class Stages11to15Tests
             "tap BtnSelectClose", "tap OwnItemBox1", "tap OwnItemBox1", "tap ItemProtectCheese", "tap ShowLeft", "tap BtnClose2", "tap BtnClose2",
             "tap BtnReturn", "tap GoToBar", "tap Gimmic_UpWoodBox", "tap WordBtn3", "tap WoodBox");
         Assert.False(Play.Find<BoxCollider>("WoodBox").enabled);
-        Play.Then(Steps(Taps("WordBtn0", 2), Taps("WordBtn1", 4), Taps("WordBtn3", 4), "wait 0.3", "tap WoodBox", "tap st14questitemssitem",
+        Play.Then(Steps(Play.Taps(("WordBtn0", 2), ("WordBtn1", 4), ("WordBtn3", 4)), "wait 0.3", "tap WoodBox", "tap st14questitemssitem",
             "tap ItemQuestItem", "wait 3"));
-        AssertCleared(14);
+        Play.AssertCleared(14);
     }
 
     [Fact]
@@ -67,7 +59,7 @@ public class Stages11to15Tests
         Play.Run("st15", "talk", "tap Gimmic_UpSt15HeroRoomBox", "tap PhoneTypeBtn2", "tap PhoneTypeBtn7", "tap PhoneTypeBtn5", "wait 1", "tap HeroRoomBox");
         Assert.False(Play.Find<BoxCollider>("HeroRoomBox").enabled);
         Play.Then("tap PhoneTypeBtn2", "tap PhoneTypeBtn7", "tap PhoneTypeBtn4", "wait 0.3", "tap HeroRoomBox", "tap st15questitemssitem", "tap ItemQuestItem", "wait 3");
-        AssertCleared(15);
+        Play.AssertCleared(15);
     }
 
     [Fact]

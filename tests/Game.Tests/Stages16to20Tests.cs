@@ -4,16 +4,7 @@ using Xunit;
 
 public class Stages16to20Tests
 {
-    static string[] Taps(string name, int times) { return Enumerable.Repeat("tap " + name, times).ToArray(); }
-
     static string[] Tilts(params int[] sides) { return sides.SelectMany(x => new[] { "tilt " + (x == 1 ? 1 : -1) + " 0", "tilt 0 0" }).ToArray(); }
-
-    static void AssertCleared(int stage)
-    {
-        Play.Then("wait 3");
-        Assert.True(Play.Cleared(stage));
-        Assert.NotNull(GameObject.Find("ClearStamp"));
-    }
 
     [Fact]
     public void Stage16_TheWarriorSplitsTheBarrelAndTiltsTheBoxInsideOpen()
@@ -24,8 +15,8 @@ public class Stages16to20Tests
         Assert.False(Play.Find<BoxCollider>("HeroRoomBox").enabled);
         Play.Then("wait 1");
         Play.Then(Tilts(1, 0, 0, 1, 0));
-        Play.Then("tap HeroRoomBox", "tap st16questitemssitem", "tap ItemQuestItem");
-        AssertCleared(16);
+        Play.Then("tap HeroRoomBox", "tap st16questitemssitem", "tap ItemQuestItem", "wait 3");
+        Play.AssertCleared(16);
     }
 
     [Fact]
@@ -36,10 +27,10 @@ public class Stages16to20Tests
         Assert.Equal("", Play.Find<ItemManager>("ItemManager").ItemName[0]);
         Play.Then("tap BtnReturn", "tap GoToDragStore", "tap Character_Elieza", "talk", "tap BtnReturn", "tap GoToChurch",
             "tap Character_Father", "talk", "tap OwnItemBox1", "tap OwnItemBox1", "tap ItemMagicBook", "tap TenkeyNo1");
-        Play.Then(Taps("TenkeyNo0", 3).Concat(Taps("TenkeyNo2", 5)).ToArray());
+        Play.Then(Play.Taps(("TenkeyNo0", 3), ("TenkeyNo2", 5)));
         Play.Then("wait 1", "tap BtnClose2", "tap BtnReturn", "tap BtnActionSelect", "tap BtnWizard", "tap BtnSelectClose",
-            "tap Character_RockMan", "talk");
-        AssertCleared(17);
+            "tap Character_RockMan", "talk", "wait 3");
+        Play.AssertCleared(17);
     }
 
     [Fact]
@@ -49,8 +40,8 @@ public class Stages16to20Tests
             "tap BtnSelectClose", "tap OwnItemBox1", "tap OwnItemBox1", "tap ItemProtectBox",
             "drag SlideBar0 0 -50", "drag SlideBar1 0 40", "drag SlideBar2 0 -20", "wait 1");
         Assert.True(Play.Find<BoxCollider>("SlideBar2").enabled);
-        Play.Then("drag SlideBar2 0 -40", "wait 1", "tap BtnClose2");
-        AssertCleared(18);
+        Play.Then("drag SlideBar2 0 -40", "wait 1", "tap BtnClose2", "wait 3");
+        Play.AssertCleared(18);
     }
 
     [Fact]
@@ -59,22 +50,22 @@ public class Stages16to20Tests
         Play.RunWith("st19", new[] { "ReleaseCharacter戦士=true" }, "talk", "tap GoToCastle", "tap Character_Kight", "talk",
             "tap BtnReturn", "tap BtnRight", "tap GoToDragStore", "tap Character_Elieza", "talk", "tap BgUpStoneBox",
             "tap BtnActionSelect", "tap BtnWarrior", "tap BtnSelectClose", "tap StoneBox", "tap ProtectedBag");
-        Play.Then(Taps("WordBtn0", 2).Concat(Taps("WordBtn1", 7)).Concat(Taps("WordBtn2", 4)).ToArray());
+        Play.Then(Play.Taps(("WordBtn0", 2), ("WordBtn1", 7), ("WordBtn2", 4)));
         Play.Then("wait 0.5");
         Assert.True(Play.Find<BoxCollider>("WordBtn2").enabled);
         Play.Then("tap WordBtn2", "wait 0.5", "tap BtnClose", "tap ProtectedBag", "tap ItemDrag", "tap BtnClose", "tap BtnClose",
-            "tap BtnReturn", "tap BtnLeft", "tap GoToCastle", "tap OwnItemBox1", "tap Character_Kight", "talk");
-        AssertCleared(19);
+            "tap BtnReturn", "tap BtnLeft", "tap GoToCastle", "tap OwnItemBox1", "tap Character_Kight", "talk", "wait 3");
+        Play.AssertCleared(19);
     }
 
     [Fact]
     public void Stage20_TheChestOpensOnItsNumberAndVillagerAGetsTheArmour()
     {
         Play.Run("st20", "talk", "tap GoToToolShop", "tap Gimmic_UpToolBox");
-        Play.Then(Taps("WordBtn0", 7).Concat(Taps("WordBtn1", 2)).Concat(Taps("WordBtn2", 3)).ToArray());
+        Play.Then(Play.Taps(("WordBtn0", 7), ("WordBtn1", 2), ("WordBtn2", 3)));
         Assert.False(Play.Find<BoxCollider>("ToolBox").enabled);
         Play.Then("tap WordBtn2", "wait 0.5", "tap ToolBox", "tap st20armorssitem", "tap ItemArmor", "tap BtnClose", "tap BtnReturn",
-            "tap OwnItemBox1", "tap Character_VillagerA", "talk");
-        AssertCleared(20);
+            "tap OwnItemBox1", "tap Character_VillagerA", "talk", "wait 3");
+        Play.AssertCleared(20);
     }
 }

@@ -4,18 +4,16 @@ using Xunit;
 
 public class Stages21to25Tests
 {
-    static string[] Taps(string name, int times) { return Enumerable.Repeat("tap " + name, times).ToArray(); }
-
     static readonly string[] Stage22ToTheTenkey = { "talk", "tap Character_King", "talk", "tap Character_King" };
     /// <summary>From 1000 on the tenkey to 2015, then the king's reward.</summary>
-    static readonly string[] Stage22From1000 = new[] { "tap TenkeyBtnUp0", "tap TenkeyBtnUp2" }.Concat(Taps("TenkeyBtnUp3", 5)).Concat(new[] { "wait 1", "talk", "wait 3" }).ToArray();
+    static readonly string[] Stage22From1000 = new[] { "tap TenkeyBtnUp0", "tap TenkeyBtnUp2" }.Concat(Play.Taps(("TenkeyBtnUp3", 5))).Concat(new[] { "wait 1", "talk", "wait 3" }).ToArray();
 
     [Fact]
     public void Stage21_CureTheBoxFillBothGaugesToSevenAndOpenTheProtectedBox()
     {
         Play.RunWith("st21", new[] { "ReleaseCharacter魔法使い=true" }, "talk", "tap Character_Alon", "talk", "tap CurseBox",
             "tap BtnActionSelect", "tap BtnWizard", "tap BtnSelectClose", "tap CurseBox0");
-        Play.Then(Taps("BeetBtn0", 6));
+        Play.Then(Play.Taps(("BeetBtn0", 6)));
         Assert.True(Play.Find<SpriteRenderer>("redGauge2").enabled);
         Play.Then("wait 16");
         Assert.False(Play.Find<SpriteRenderer>("redGauge0").enabled);
@@ -23,8 +21,7 @@ public class Stages21to25Tests
         Play.Then(Enumerable.Repeat(new[] { "tap BeetBtn0", "tap BeetBtn1" }, 18).SelectMany(t => t).ToArray());
         Play.Then("wait 1", "tap BtnClose2", "tap BtnClose", "tap BtnClose", "tap Character_Alon", "tap OwnItemBox1", "tap KeyHole",
             "tap St21ProtectedBox", "tap st21questitemssitem", "tap ItemQuestItem", "wait 3");
-        Assert.True(Play.Cleared(21));
-        Assert.NotNull(GameObject.Find("ClearStamp"));
+        Play.AssertCleared(21);
     }
 
     [Fact]
@@ -35,8 +32,7 @@ public class Stages21to25Tests
         Assert.True(Play.Find<BoxCollider>("TenkeyBtnUp0").enabled);
         Assert.Equal("UpWordTenkey", Object.FindObjectOfType<BtnManager>().GimmicUpName);
         Play.Then(Stage22From1000);
-        Assert.True(Play.Cleared(22));
-        Assert.NotNull(GameObject.Find("ClearStamp"));
+        Play.AssertCleared(22);
     }
 
     [Fact]
@@ -44,11 +40,10 @@ public class Stages21to25Tests
     {
         Play.Run("st23", "talk", "tap GoToToolShop", "tap Gimmic_UpToolBox", "tap WordBtn0", "tap ToolBox");
         Assert.Null(GameObject.Find("st23accessoryssitem"));
-        Play.Then(Taps("WordBtn1", 3).Concat(Taps("WordBtn2", 4)).ToArray());
+        Play.Then(Play.Taps(("WordBtn1", 3), ("WordBtn2", 4)));
         Play.Then("tap ToolBox", "tap st23accessoryssitem", "tap ItemAccessory", "tap BtnClose", "tap BtnClose", "tap BtnReturn",
             "tap GoToBar", "tap OwnItemBox1", "tap Character_Eliena", "talk", "wait 3");
-        Assert.True(Play.Cleared(23));
-        Assert.NotNull(GameObject.Find("ClearStamp"));
+        Play.AssertCleared(23);
     }
 
     [Fact]
@@ -56,11 +51,10 @@ public class Stages21to25Tests
     {
         Play.Run("st24", "talk", "tap st24itemArrowssitem", "tap ItemArrow", "tap GoToToolShop", "tap Gimmic_UpToolBox", "tap WordBtn0", "tap ToolBox");
         Assert.Null(GameObject.Find("st24itemBowssitem"));
-        Play.Then(Taps("WordBtn0", 4).Concat(Taps("WordBtn1", 1)).Concat(Taps("WordBtn2", 8)).ToArray());
+        Play.Then(Play.Taps(("WordBtn0", 4), ("WordBtn1", 1), ("WordBtn2", 8)));
         Play.Then("tap ToolBox", "tap st24itemBowssitem", "tap ItemBow", "tap BtnClose", "tap BtnClose", "tap OwnItemBox1", "tap OwnItemBox1",
             "tap OwnItemBox2", "tap ItemArrow", "wait 1", "tap BtnClose2", "tap BtnReturn", "tap OwnItemBox1", "tap Character_VillagerA", "talk", "wait 3");
-        Assert.True(Play.Cleared(24));
-        Assert.NotNull(GameObject.Find("ClearStamp"));
+        Play.AssertCleared(24);
     }
 
     [Fact]
@@ -73,7 +67,7 @@ public class Stages21to25Tests
             "tap BtnActionSelect", "tap BtnHero", "tap BtnSelectClose", "tap ItemProtectMemo", "wait 1", "tap BtnClose2", "tap Gimmic_UpGame", "tap WordPanel0", "wait 1");
         Assert.False(Play.Cleared(25));
         Assert.True(Play.Find<BoxCollider>("WordPanel0").enabled);
-        Play.Then(Taps("WordPanel0", 1).Concat(Taps("WordPanel1", 7)).Concat(Taps("WordPanel2", 5)).Concat(Taps("WordPanel3", 6)).Concat(Taps("WordPanel4", 7)).ToArray());
+        Play.Then(Play.Taps(("WordPanel0", 1), ("WordPanel1", 7), ("WordPanel2", 5), ("WordPanel3", 6), ("WordPanel4", 7)));
         Play.Then("wait 1");
         Assert.True(Play.Cleared(25));
         Play.Then("wait 3");

@@ -22,8 +22,7 @@ public class Stages2to5Tests
         Assert.False(Play.Find<SpriteRenderer>("EventMark1").enabled);
         Assert.False(Play.Cleared(2));
         Play.Then("tap ItemBranch", "wait 3");
-        Assert.True(Play.Cleared(2));
-        Assert.NotNull(GameObject.Find("ClearStamp"));
+        Play.AssertCleared(2);
     }
 
     [Fact]
@@ -35,8 +34,7 @@ public class Stages2to5Tests
         var printed = Play.Then("tap TenkeyBtnUp0", "tap TenkeyBtnUp0", "tap TenkeyBtnUp1", "tap TenkeyBtnUp2", "tap TenkeyBtnUp2",
             "tap TenkeyBtnUp2", "tap TenkeyBtnUp2", "tap TenkeyBtnUp2", "tap ItemBox", "tap GetMaterial", "wait 3");
         Assert.Contains("[sound] 正解音", printed);
-        Assert.True(Play.Cleared(3));
-        Assert.NotNull(GameObject.Find("ClearStamp"));
+        Play.AssertCleared(3);
         Assert.Contains("[log] セーブしちゃうぞ3", printed);
         Assert.Equal(3, PlayerPrefs.GetInt("ClearStage"));
         Assert.Contains("[sound] Btn", Play.Then("tap SeceneSelectNext", "wait 1"));
@@ -55,8 +53,7 @@ public class Stages2to5Tests
         Assert.False(Play.Find<BoxCollider>("CloseHeroDrawer0").enabled);
         Play.Then("tap PatternBtn0", "tap PatternBtn2", "tap PatternBtn1", "tap PatternBtn3", "tap PatternBtn2", "wait 1",
             "tap CloseHeroDrawer0", "tap ZoomPegasusssitem", "tap ItemPegasus", "wait 3");
-        Assert.True(Play.Cleared(4));
-        Assert.NotNull(GameObject.Find("ClearStamp"));
+        Play.AssertCleared(4);
     }
 
     [Fact]
@@ -71,8 +68,7 @@ public class Stages2to5Tests
         Play.Then(Enumerable.Repeat("tap WordBtn0", 7).Concat(new[] { "tap WordBtn1", "tap WordBtn2", "tap WordBtn2", "wait 1" }).ToArray());
         Assert.Equal("おみごとです。", Text());
         Play.Then("tap BtnClose", "tap Character_Father", "tap ItemJewel", "wait 3");
-        Assert.True(Play.Cleared(5));
-        Assert.NotNull(GameObject.Find("ClearStamp"));
+        Play.AssertCleared(5);
         Play.Then("tap BtnNext", "wait 2", "tap BtnActionSelect", "tap BtnWizard");
         Assert.Equal("st6", Application.loadedLevelName);
         Assert.True(Singleton<ActionSelect>.Instance.IsSelectWizard());
