@@ -27,9 +27,9 @@ public class OlderPartsTests
     [Fact]
     public void SeceneChange_StageSelectLightsTheClearMarksOfItsCount()
     {
-        Play.Run("StageSelect");
-        Assert.True(GameObject.Find("Clear2").renderer.enabled);
-        Assert.False(GameObject.Find("Clear3").renderer.enabled);
+        Play.RunWith("StageSelect", new[] { "ClearStage=3" });
+        Assert.True(GameObject.Find("Clear3").renderer.enabled);
+        Assert.False(GameObject.Find("Clear4").renderer.enabled);
     }
 
     [Fact]

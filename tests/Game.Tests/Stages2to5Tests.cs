@@ -26,7 +26,7 @@ public class Stages2to5Tests
     }
 
     [Fact]
-    public void Stage3_AWrongDigitKeepsTheBoxShut_TheAnswerOpensItToTheRedMaterial_TheStampSavesTheOldCount()
+    public void Stage3_AWrongDigitKeepsTheBoxShut_TheAnswerOpensItToTheRedMaterial_TheStampSavesTheCountThatOpensTheNext()
     {
         Play.Run("st3", "talk", "tap Gimmic_UpItemBox", "tap TenkeyBtnUp0", "tap ItemBox", "wait 1");
         Assert.Null(GameObject.Find("GetMaterial"));
@@ -38,7 +38,7 @@ public class Stages2to5Tests
         Assert.Contains("[log] セーブしちゃうぞ3", printed);
         Assert.Equal(3, PlayerPrefs.GetInt("ClearStage"));
         Assert.Contains("[sound] Btn", Play.Then("tap SeceneSelectNext", "wait 1"));
-        Assert.Equal("st3", Application.loadedLevelName);
+        Assert.Equal("st4", Application.loadedLevelName);
     }
 
     [Fact]

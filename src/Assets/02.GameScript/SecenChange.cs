@@ -17,8 +17,6 @@ public class SeceneChange : MonoBehaviour {
 		ClearStage = PlayerPrefs.GetInt("ClearStage",0);
 		Debug.Log("お前のクリアしたステージ数は"+ClearStage);
 		
-		ClearStage= 2;
-		
 		Debug.Log("お前のクリアしたステージ数は"+ClearStage);
 
 		if(Application.loadedLevelName!="StageSelect"){
@@ -45,6 +43,7 @@ public class SeceneChange : MonoBehaviour {
 			Debug.Log("セーブしちゃうぞ" + SecenNo);
 
 			PlayerPrefs.SetInt("ClearStage",SecenNo);
+			ClearStage = SecenNo;
 
 		}
 
