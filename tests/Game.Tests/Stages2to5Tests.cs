@@ -132,6 +132,16 @@ public class Stages2to5Tests
         Play.Then("tap OwnItemBox1", "tap Darty", "wait 1");
         Assert.Equal("", Singleton<ItemManager>.Instance.ItemName[0]);
         Assert.Equal(0f, Play.Find<SpriteRenderer>("Darty").color.a);
+
+        Play.Run("st24");
+        var items = Singleton<ItemManager>.Instance;
+        foreach (var no in new[] { 0, 1, 3 }) items.ItemGet(no);
+        items.UseItemViewDisable("st24itemArrow");
+        items.UseItemViewDisable("st24itemBow");
+        items.ItemGet(0);
+        items.ItemGet(2, GameTextData.SoundSwitch.OFF, ItemManager.ScreenUp.On);
+        Assert.Equal("st24itemBowAndArrow", items.ItemName[1]);
+        Assert.Equal("st24itemBowAndArrow", Btn.GimmicItemUpName);
     }
 
     [Fact]

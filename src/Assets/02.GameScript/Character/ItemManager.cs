@@ -341,7 +341,7 @@ public class ItemManager : Singleton<ItemManager> {
 		itemEmpty = 0;
 		
 		for(int i = 0; i < ownItem.Length; i++) {
-			if(MyExtention.isRenderer(ownItem[i])) {
+			if(MyExtention.isRenderer(ownItem[i]) && itemEmpty == i) {
 				itemEmpty++;
 			}
 		}
