@@ -145,6 +145,24 @@ public class Stages2to5Tests
     }
 
     [Fact]
+    public void UpViewsRaisedOneOverAnother_CloseBackInTurn_AndAnItemViewClosesOverTheFourth()
+    {
+        Play.Run("st4", "talk", "tap BtnReturn", "tap Character_VillagerB", "talk", "tap GoToHeroRoom");
+        System.Action<int> raise = times => { for (int i = 0; i < times; i++) { Btn.GimmicAction("UpHeroDesk"); Play.Then("wait 1"); } };
+        raise(4);
+        Btn.GimmicItemAction("st4item_Cloth");
+        Play.Then("wait 1");
+        Btn.GimmicItemClose();
+        Assert.Equal("", Btn.GimmicItemUpName);
+        Assert.Equal("UpHeroDesk", Btn.GimmicUpName);
+        raise(1);
+        for (int i = 0; i < 3; i++) { Btn.GimmicClose(); Play.Then("wait 1"); }
+        Assert.True(Btn.GimmicUpFlg);
+        Btn.GimmicClose();
+        Assert.False(Btn.GimmicUpFlg);
+    }
+
+    [Fact]
     public void ClearScreenButtons_NextRetryHomeAndSelect_TheSelectMarksTheStageCleared()
     {
         foreach (var (button, level) in new[] { ("BtnNext", "st3"), ("BtnRetry", "st2"), ("BtnJointHome", "Title"), ("BtnJointSelect", "StageSelect") })

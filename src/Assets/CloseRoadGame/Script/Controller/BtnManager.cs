@@ -56,7 +56,7 @@ public class BtnManager : Singleton<BtnManager> {
   private int itemUpCount = 0; // アイテムの数え上げ用
   public System.Action afterItemUpCloseAction;
   //表裏表示アイテム名の所持リスト
-  private string[] registerGimmicUpName = new string[4];
+  private string[] registerGimmicUpName = new string[5];
   //多枚アップアイテムの所持リスト
   private System.Collections.Generic.List<string> 
                    itemUpName = new System.Collections.Generic.List<string>();
@@ -556,6 +556,7 @@ public class BtnManager : Singleton<BtnManager> {
     //3枚以上はaction出来ないようにする
     if(gimmicUpCount >= 4)
     {
+      gimmicUpCount = 4;
       return;
     }
     
