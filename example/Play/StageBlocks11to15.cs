@@ -104,7 +104,7 @@ public static partial class StageBlocks
         Thing<SpriteRenderer>("ShowRight", back);
         Thing<SpriteRenderer>("ShowBackFromLeft", s.ItemUp("st14itemcheese_L"));
         Thing<SpriteRenderer>("ShowBackFromRight", s.ItemUp("st14itemcheese_R"));
-        Thing<SpriteRenderer>("ItemQuestItem", s.ItemUp("st14questitem"));
+        s.Zoom(1, "st14questitem", "ItemQuestItem");
     }
 
     /// <summary>Stage15: the hero's box, shut by a lock of nine phone buttons pressed three times; the unknown man's phone,

@@ -49,7 +49,9 @@ public class Stages11to15Tests
             "tap BtnReturn", "tap GoToBar", "tap Gimmic_UpWoodBox", "tap WordBtn3", "tap WoodBox");
         Assert.False(Play.Find<BoxCollider>("WoodBox").enabled);
         Play.Then(Steps(Play.Taps(("WordBtn0", 2), ("WordBtn1", 4), ("WordBtn3", 4)), "wait 0.3", "tap WoodBox", "tap st14questitemssitem",
-            "tap ItemQuestItem", "wait 3"));
+            "tap ItemQuestItem", "wait 1"));
+        Assert.Equal("st14questitem", Singleton<ItemManager>.Instance.ItemName[1]);
+        Play.Then("tap BtnClose2", "wait 3");
         Play.AssertCleared(14);
     }
 

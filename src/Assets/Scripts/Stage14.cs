@@ -101,7 +101,7 @@ public class Stage14 : GameManager
 		}
 		else if (_hit.name == "ItemQuestItem")
 		{
-			StageClear();
+			GetQuestItem();
 		}
 
 	}
@@ -234,7 +234,7 @@ public class Stage14 : GameManager
 		Debug.Log("move now ======== GetQuestItem");
 
 		ItemManager.ItemGet(1,GameTextData.SoundSwitch.ON,global::ItemManager.ScreenUp.OFF);
-		BtnManager.GimmicItemAction("st13questitem",GameTextData.SoundSwitch.ON);
+		BtnManager.GimmicItemAction("st14questitem",GameTextData.SoundSwitch.ON);
 		ItemManager.EnableItemBoxProtect();
 		BtnManager.afterItemUpCloseAction = StageClear;
 	}
