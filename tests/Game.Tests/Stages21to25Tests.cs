@@ -81,7 +81,8 @@ public class Stages21to25Tests
         Assert.False(Play.Cleared(22));
         Assert.Null(GameObject.Find("ClearStamp"));
         Assert.Equal(1f, Play.Find<UI2DSprite>("BtnClearSelect").alpha);
-        Play.Then("tap BtnClearSelect", "wait 2");
+        Object.Destroy(GameObject.Find("AdManager"));
+        Assert.DoesNotContain("[error]", Play.Then("tap BtnClearSelect", "wait 2"));
         Assert.True(Play.Cleared(22));
         Assert.Equal("StageSelect", Application.loadedLevelName);
     }

@@ -46,7 +46,7 @@ public class StageManager : Singleton<StageManager> {
 			Singleton<AdManager>.Instance.BannerHide("下段バナー");
 			Singleton<AdManager>.Instance.BannerHide("上段バナー");
 		}
-		if(Singleton<AdManager>.Instance.RectangleType == AdType.AdRectangleType.WebView){
+		if(Singleton<AdManager>.Instance != null && Singleton<AdManager>.Instance.RectangleType == AdType.AdRectangleType.WebView){
 			yield return new WaitForSeconds(waitTimeVisibleJoint); // 広告表示までにかかる時間
 		}else{
 			yield return null;
