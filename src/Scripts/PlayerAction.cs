@@ -186,6 +186,8 @@ public class PlayerAction : Singleton<PlayerAction> {
 			}
 
 			GetMultiInfo();
+		} else if(isPress) {
+			isPress = false;
 		}
 	}
 	

@@ -92,7 +92,7 @@ public class Stage1 :GameManager {
 
 	void AnnounsDragStore () {
 		if (BtnManager.RoomNo != 1 ) return;
-		if ( announsArrow.animation.isPlaying ) 
+		if ( !announsArrow.animation.isPlaying ) 
 			announsArrow.animation.Play(); 
 	}
 	
@@ -103,7 +103,7 @@ public class Stage1 :GameManager {
 		if ( _isCheck ) {
 			if ( !UiManager.uiAnnounsArrow[0].ActiveSelf() )
 				UiManager.uiAnnounsArrow[0].SetActive(true);			
-			if (UiManager.uiAnnounsArrow[0].animation.IsPlaying("UIAnnounsArrowMotion"))
+			if (!UiManager.uiAnnounsArrow[0].animation.IsPlaying("UIAnnounsArrowMotion"))
 				UiManager.uiAnnounsArrow[0].animation.Play();
 	
 		} else if ( UiManager.uiAnnounsArrow[0].ActiveSelf() ){	

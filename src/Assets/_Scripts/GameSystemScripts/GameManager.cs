@@ -1360,7 +1360,7 @@ public class GameManager : Singleton<GameManager> {
 
     /// <summary> 各ステージごとの特殊なギミックに対応 </summary>
     protected virtual void PerGimmicUpSerif(string _name) {
-        if(setModeForItemUp == OnUpSerif.OFF) {
+        if(setModeForGimmic == OnUpSerif.OFF) {
             return;
         }
         if(this.Character.isConverSation) {

@@ -54,7 +54,7 @@ public class Stage8:GameManager {
 	void  OperateClockPin (Transform _hit){
 		int _id = int.Parse(_hit.name.Replace("ClockPinBtn",string.Empty));
 		AudioController.Play("入力ボタン_テンキー");
-		tapcount[_id] = tapcount[_id] < 12 ? tapcount[_id] + 1 : 0;
+		tapcount[_id] = tapcount[_id] < 11 ? tapcount[_id] + 1 : 0;
 		float _eulerAngle = -30 * tapcount[_id];
 		commonCorotine = MyEffect.PushEffect(clockPinBtn[_id],0.1f);
 		StartCoroutine(commonCorotine);

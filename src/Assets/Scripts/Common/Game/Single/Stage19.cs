@@ -154,7 +154,7 @@ namespace BradelinApp{
 		}
 		void HideMark1(){ 
 			HideEventMark(1);
-			this.BtnManager.afterItemUpCloseAction -= HideMark1;
+			this.Character.afterHideSerifDelegate -= HideMark1;
 		}
 
 		protected override void	KightSerif(){

@@ -41,7 +41,7 @@ public static class MyAction
 			}
 			yield return null;  // Leave the routine and return here in the next frame
 		}
-		_sprite.transform.localPosition = new Vector3(orignPos.x, pos, orignPos.z);
+		_sprite.transform.localPosition = new Vector3(orignPos.x, _tragetPos, orignPos.z);
 		if (cb != null) cb();
 	}
 
