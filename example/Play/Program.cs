@@ -23,6 +23,7 @@ public static class Game
         foreach (var pref in prefs)
         {
             var kv = pref.Split(new[] { '=' }, 2);
+            if (kv.Length < 2) { Console.WriteLine("--pref takes key=value, not " + pref); continue; }
             int i; float f;
             if (int.TryParse(kv[1], out i)) PlayerPrefs.SetInt(kv[0], i);
             else if (float.TryParse(kv[1], NumberStyles.Float, CultureInfo.InvariantCulture, out f)) PlayerPrefs.SetFloat(kv[0], f);
@@ -154,12 +155,16 @@ public static class Game
         var words = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
         if (words.Length == 0 || words[0].StartsWith("#")) return true;
         Func<int, float> number = i => float.Parse(words[i], CultureInfo.InvariantCulture);
+        int numbers = words[0] == "drag" || words[0] == "tilt" ? 2 : words[0] == "wait" ? 1 : 0;
+        int needed = numbers + (words[0] == "drag" || words[0] == "tap" ? 2 : 1);
+        float parsed;
+        if (words.Length < needed || words.Skip(needed - numbers).Take(numbers).Any(w => !float.TryParse(w, NumberStyles.Float, CultureInfo.InvariantCulture, out parsed))) words[0] = "?";
         switch (words[0])
         {
             case "tap": Tap(words[1]); break;
             case "drag": Drag(words[1], number(2), number(3)); break;
             case "tilt": Tilt(number(1), number(2)); break;
-            case "type": Type(line.Trim().Substring(5)); break;
+            case "type": Type(line.Trim().Substring(4).TrimStart()); break;
             case "wait": Wait(number(1)); break;
             case "pause": Engine.Pause(true); break;
             case "resume": Engine.Pause(false); break;
@@ -180,7 +185,7 @@ public static class Game
         string level = "Title";
         for (int i = 0; i < args.Length; i++)
         {
-            if (args[i] == "--pref") prefs.Add(args[++i]);
+            if (args[i] == "--pref" && i + 1 < args.Length) prefs.Add(args[++i]);
             else level = args[i];
         }
         if (Array.IndexOf(Levels, level) < 0) { Console.WriteLine("levels: " + string.Join(" ", Levels)); return; }
