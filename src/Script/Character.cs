@@ -281,8 +281,7 @@ public class Character : Singleton<Character> {
         CharaSerif = _text;   //台詞を取得してきて、
 
         if(isInterValMode) {    //もし文字送り設定になっていたら文字送りメソッドが有効になり、
-            bool _time =(_text == string.Empty  | _text == string.Empty);
-            if(_time) return;
+            if(_text == string.Empty) return;
 
             CharLength = CharaSerif.Length;
             InitTextTimeAndCount();

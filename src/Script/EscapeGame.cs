@@ -15,37 +15,36 @@ public class EscapeGame : MonoBehaviour {
     ///指定されたStage - 番号 を引数で与えて、番号を返す。
     public static int GetCharacterNo(GameTextData.CharaName _name) {
 
-        int _stageNo = 0;
-        _stageNo = (int)_name;
+        int _charaNo = (int)_name;
 
         if(_name == GameTextData.CharaName.町娘のエリーナ || _name == GameTextData.CharaName.町娘のエリーナst8) {
-            _stageNo = 5;
+            _charaNo = 5;
         }
         else if(_name == GameTextData.CharaName.酒場のマスター) {
-            _stageNo = 6;
+            _charaNo = 6;
         }
         else if(_name == GameTextData.CharaName.道具屋 || _name == GameTextData.CharaName.道具屋_病気) {
-            _stageNo = 7;
+            _charaNo = 7;
         }
         else if(_name == GameTextData.CharaName.薬屋) {
-            _stageNo = 8;
+            _charaNo = 8;
         }
         else if(_name == GameTextData.CharaName.神父) {
-            _stageNo = 9;
+            _charaNo = 9;
         }
         else if(_name == GameTextData.CharaName.王家の騎士) {
-            _stageNo = 10;
+            _charaNo = 10;
         }
         else if(_name == GameTextData.CharaName.王様) {
-            _stageNo = 11;
+            _charaNo = 11;
         }
         else if(_name == GameTextData.CharaName.謎の男) {
-            _stageNo = 12;
+            _charaNo = 12;
         }
         else if(_name == GameTextData.CharaName.石の人) {
-            _stageNo = 13;
+            _charaNo = 13;
         }
-        return _stageNo;
+        return _charaNo;
     }
 
 

@@ -133,16 +133,16 @@ public class SelectManager : Singleton<SelectManager> {
 				MyExtention.SetActive(twoNo[i], false);
 			} else if(setNo >= 10) {
 				
-				int leftNumber = int.Parse(setNo.ToString()[1].ToString());
-				int rightNumber = int.Parse(setNo.ToString()[0].ToString());
+				int firstDigit = int.Parse(setNo.ToString()[1].ToString());
+				int secondDigit = int.Parse(setNo.ToString()[0].ToString());
 
-				strNo = string.Format("{0:D2}", leftNumber);
+				strNo = string.Format("{0:D2}", firstDigit);
 				
 				oneNo[i].spriteName = "セレクト_数字_" + strNo;
 					
 				MyExtention.SetXPos(oneNo[i].gameObject, 16);
 				
-				strNo = string.Format("{0:D2}", rightNumber);
+				strNo = string.Format("{0:D2}", secondDigit);
 
 				twoNo[i].spriteName = "セレクト_数字_" + strNo;
 					

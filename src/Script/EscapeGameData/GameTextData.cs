@@ -1,6 +1,6 @@
 namespace GameTextData
 {
-    /// <summary> 登場キャラクター（先頭５人はキャラクター別台詞の番号そのまま） </summary>
+    /// <summary> 登場キャラクター（値がキャラクター別台詞の番号。町娘のエリーナst8・道具屋_病気は元のキャラの番号を使う） </summary>
     public enum CharaName
     {
         勇者,

@@ -96,8 +96,8 @@ public class Stage11 :GameManager {
 		AudioController.Play("入力ボタン_テンキー");
 		int _no = int.Parse( _hit.name.Replace("WordBtn",string.Empty) );
 		tapcount[_no] = tapcount[_no] < wordList.Length - 1 ? ++ tapcount[_no] : 0;
-		string _sca = "入力アルファベットの" + wordList[ tapcount[_no] ];		
-		wordPlate[_no].SetSprite(_sca);
+		string _sprite = "入力アルファベットの" + wordList[ tapcount[_no] ];		
+		wordPlate[_no].SetSprite(_sprite);
 		AnswerChecker();
 	}
 	

@@ -159,11 +159,11 @@ public class Stage12 :GameManager {
 	
 	void AnswerChecker () {
 		if (answer.SequenceEqual (tapcount)) {
-			MatchAlphabet();
+			MatchColor();
 		}
 	}
 	
-	void MatchAlphabet () {
+	void MatchColor () {
 		MatchTenkey();
 		
 		LoadSetCommonCharaSerif (20);

@@ -128,8 +128,8 @@ public class Stage17 : GameManager
         tapcount[hitNo] = tapcount[hitNo] < 9 ?
             tapcount[hitNo] + 1 :
             0;
-        string qwe = PublicMethod.StringBuild("Joint＿", tapcount[hitNo]);
-        tenkeyNo[hitNo].SetSprite(qwe);
+        string sprite = PublicMethod.StringBuild("Joint＿", tapcount[hitNo]);
+        tenkeyNo[hitNo].SetSprite(sprite);
         AnswerChecker();
     }
 

@@ -162,10 +162,10 @@ public class Stage18 : GameManager
         Character.afterHideSerifDelegate = null;
     }
 
-    private void HideMarkOnFather()
+    private void HideMarkOnVillageA()
     {
         HideEventMark(0);
-        BtnManager.afterItemUpCloseAction -= HideMarkOnFather;
+        BtnManager.afterItemUpCloseAction -= HideMarkOnVillageA;
     }
 
     private void HideVillageA()
@@ -227,7 +227,7 @@ public class Stage18 : GameManager
             isEndVillageAEvent = true;
             Character.DisabledAdbanceBtn();
             ResetConversation();
-            BtnManager.afterItemUpCloseAction += HideMarkOnFather;
+            BtnManager.afterItemUpCloseAction += HideMarkOnVillageA;
             BtnManager.afterItemUpCloseAction += HideVillageA;
             return;
         }

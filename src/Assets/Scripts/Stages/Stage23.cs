@@ -98,8 +98,8 @@ public class Stage23 : GameManager {
 		AudioController.Play("入力ボタン_テンキー");
 		int no = int.Parse(_hit.name.Replace("WordBtn",string.Empty));
 		tapcount[no] = tapcount[no] < word.Length -1 ? tapcount[no] + 1 : 0;
-		string itag = "入力カタカナの" + word[tapcount[no]];
-		wordPanel[no].SetSprite(itag);
+		string sprite = "入力カタカナの" + word[tapcount[no]];
+		wordPanel[no].SetSprite(sprite);
 		AnswerChecker();
 	}
 	void AnswerChecker(){
@@ -162,8 +162,8 @@ public class Stage23 : GameManager {
 			SetLoadDataPlace(3,GameTextData.CharaName.町娘のエリーナ);
 			SetConversaion(EventConversation, GetQuestItemEvent);
 		}else if(isEndGiveMeAccessory){
-			string tag = LoadCharacterSerif(GameTextData.CharaName.町娘のエリーナ,4);
-			Character.EnableUpSerif(tag);
+			string serif = LoadCharacterSerif(GameTextData.CharaName.町娘のエリーナ,4);
+			Character.EnableUpSerif(serif);
 			SendCharacterInfo(GameTextData.CharaName.町娘のエリーナ,GameTextData.CharaFaceType.通常);
 		}else if(!isEndGiveMeAccessory){
 			SetLoadDataPlace(2,GameTextData.CharaName.町娘のエリーナ);

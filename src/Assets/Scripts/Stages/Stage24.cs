@@ -79,10 +79,10 @@ public class Stage24 : GameManager {
 	void CombinationBowAndArrow(){
 		if(isCombination){return;}
 		
-		bool a = ItemManager.UseItemCheck("st24itemArrow") & BtnManager.GimmicItemUpName == "st24itemBow";
-		bool b =ItemManager.UseItemCheck("st24itemBow") & BtnManager.GimmicItemUpName == "st24itemArrow";
+		bool isArrowOnBow = ItemManager.UseItemCheck("st24itemArrow") & BtnManager.GimmicItemUpName == "st24itemBow";
+		bool isBowOnArrow =ItemManager.UseItemCheck("st24itemBow") & BtnManager.GimmicItemUpName == "st24itemArrow";
 		
-		if(a || b){
+		if(isArrowOnBow || isBowOnArrow){
 			ItemManager.UseItemViewDisable("st24itemArrow");
 			ItemManager.UseItemViewDisable("st24itemBow");
 			ItemManager.ItemGet(2,GameTextData.SoundSwitch.OFF, ItemManager.ScreenUp.On);
@@ -93,8 +93,8 @@ public class Stage24 : GameManager {
 		AudioController.Play("入力ボタン_テンキー");
 		int no = int.Parse(_hit.name.Replace("WordBtn",string.Empty));
 		tapcount[no] = tapcount[no] < word.Length -1 ? tapcount[no] + 1 : 0;
-		string itag = "入力カタカナの" + word[tapcount[no]];
-		wordPanel[no].SetSprite(itag);
+		string sprite = "入力カタカナの" + word[tapcount[no]];
+		wordPanel[no].SetSprite(sprite);
 		AnswerChecker();
 	}
 	void AnswerChecker(){
@@ -157,8 +157,8 @@ public class Stage24 : GameManager {
 			SetLoadDataPlace(4,GameTextData.CharaName.村人A);
 			SetConversaion(EventConversation, GetQuestItemEvent);
 		}else if(isEndGiveMeAnyWeapon){
-			string tag = LoadCharacterSerif(GameTextData.CharaName.村人A,10);
-			Character.EnableUpSerif(tag);
+			string serif = LoadCharacterSerif(GameTextData.CharaName.村人A,10);
+			Character.EnableUpSerif(serif);
 			SendCharacterInfo(GameTextData.CharaName.村人A,GameTextData.CharaFaceType.通常);
 		}else if(!isEndGiveMeAnyWeapon){
 			SetLoadDataPlace(3,GameTextData.CharaName.村人A);

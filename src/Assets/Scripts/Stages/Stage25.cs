@@ -19,7 +19,7 @@ public class Stage25 : GameManager {
 	[SerializeField]
 	List<tk2dSprite> wordPanel = new List<tk2dSprite>();
 	#endregion
-	private bool isEndGiveMeAnyWeapon;
+	private bool isEndGiveItemForKing;
 
 	int[] tapcount = new int[5];
 	string[] word = new string[]{
@@ -73,8 +73,8 @@ public class Stage25 : GameManager {
 		AudioController.Play("入力ボタン_テンキー");
 		int no = int.Parse(_hit.name.Replace("WordPanel",string.Empty));
 		tapcount[no] = tapcount[no] < word.Length -1 ? tapcount[no] + 1 : 0;
-		string itag = "入力カタカナの" + word[tapcount[no]];
-		wordPanel[no].SetSprite(itag);
+		string sprite = "入力カタカナの" + word[tapcount[no]];
+		wordPanel[no].SetSprite(sprite);
 		AnswerChecker();
 	}
 	void AnswerChecker(){
@@ -120,9 +120,9 @@ public class Stage25 : GameManager {
 	#endregion
 	#region CharacterSerif
 	protected override void KingSerif(){
-		if(isEndGiveMeAnyWeapon){
+		if(isEndGiveItemForKing){
 			base.KingSerif();
-		}else if(!isEndGiveMeAnyWeapon){
+		}else if(!isEndGiveItemForKing){
 			SetLoadDataPlace(5,GameTextData.CharaName.王様);
 			SetConversaion(EventConversation, GiveItemForKing);
 		}
@@ -171,7 +171,7 @@ public class Stage25 : GameManager {
 			ItemManager.ItemGet(0,GameTextData.SoundSwitch.ON, ItemManager.ScreenUp.OFF);
 			BtnManager.GimmicItemAction("st25itemProtectIce",GameTextData.SoundSwitch.ON);
 			setModeForGimmic = OnUpSerif.On;
-			isEndGiveMeAnyWeapon = true;
+			isEndGiveItemForKing = true;
 			Character.DisabledAdbanceBtn();
 			ResetConversation();
 			MyExtention.Hide(eventMarkPar[0]);

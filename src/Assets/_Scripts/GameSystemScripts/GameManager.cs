@@ -917,9 +917,9 @@ public class GameManager : Singleton<GameManager> {
     /// <summary> ステージの重要な会話 </summary>
     protected virtual void StageConversation() {
         string sayText = this.LoadStageConversation(this.loadingNo, this.serifCount);
-        GameTextData.CharaName Dorm = this.LoadStageConversationChara(this.loadingNo, this.serifCount);
+        GameTextData.CharaName charaName = this.LoadStageConversationChara(this.loadingNo, this.serifCount);
         GameTextData.CharaFaceType faceType = this.LoadStageFace(this.loadingNo, this.serifCount);
-        this.SendCharacterInfo(Dorm, faceType);
+        this.SendCharacterInfo(charaName, faceType);
         this.Character.SetText(sayText);
 
         if(this.conversationCounter != null) {
@@ -930,9 +930,9 @@ public class GameManager : Singleton<GameManager> {
     /// <summary> イベントの会話 </summary>
     protected void EventConversation() {
         string sayText = this.LoadCharacterConversation(this.loadingCharaInfo, this.loadingNo, this.serifCount);
-        GameTextData.CharaName Dorm = this.LoadCharacterConversationChara(this.loadingCharaInfo, this.loadingNo, this.serifCount);
+        GameTextData.CharaName charaName = this.LoadCharacterConversationChara(this.loadingCharaInfo, this.loadingNo, this.serifCount);
         GameTextData.CharaFaceType faceType = this.LoadCharacterConversationFace(this.loadingCharaInfo, this.loadingNo, this.serifCount);
-        this.SendCharacterInfo(Dorm, faceType);
+        this.SendCharacterInfo(charaName, faceType);
         this.Character.SetText(sayText);
 
         if(this.conversationCounter != null) {
@@ -965,18 +965,18 @@ public class GameManager : Singleton<GameManager> {
     /// <summary> 単発共通のセリフ </summary>
     protected void LoadSetCommonCharaSerif(int _no) {
         string sayText = this.LoadCommomSerif(_no);
-        GameTextData.CharaName Dorm = this.LoadCommomSerifChara(_no);
+        GameTextData.CharaName charaName = this.LoadCommomSerifChara(_no);
         GameTextData.CharaFaceType faceType = this.LoadCommomSerifFace(_no);
-        this.SendCharacterInfo(Dorm, faceType);
+        this.SendCharacterInfo(charaName, faceType);
         this.Character.SetText(sayText);
     }
 
     /// <summary> 単発のステージ毎の固有のセリフ </summary>
     protected void LoadSetStageCharaSerif(int _no) {
         string sayText = this.LoadStageSerif(_no);
-        GameTextData.CharaName Dorm = this.LoadStageSerifChara(_no);
+        GameTextData.CharaName charaName = this.LoadStageSerifChara(_no);
         GameTextData.CharaFaceType faceType = this.LoadStageSerifFace(_no);
-        this.SendCharacterInfo(Dorm, faceType);
+        this.SendCharacterInfo(charaName, faceType);
         this.Character.SetText(sayText);
     }
 

@@ -259,22 +259,22 @@ public class BtnManager : Singleton<BtnManager> {
   /// </summary>
 	public void ArrowMove(string _vectol)
   {
-    int prevStageNo = Session.GetInt("部屋番号", 0);
+    int prevRoomNo = Session.GetInt("部屋番号", 0);
     
     if(_vectol == "Right")
     {
-      RoomNo = prevStageNo + 1;
+      RoomNo = prevRoomNo + 1;
       ControlStateNo(_vectol);
     }
     else if(_vectol == "Left")
     {
-      RoomNo = prevStageNo - 1;
+      RoomNo = prevRoomNo - 1;
       ControlStateNo(_vectol);
     }
 
     Session.SetInt("部屋番号", RoomNo);
     
-    StageMove(prevStageNo);
+    StageMove(prevRoomNo);
     uiManager.SetLocationName();
     BtnSetter();
 
@@ -478,9 +478,9 @@ public class BtnManager : Singleton<BtnManager> {
     return false;
   }
 
-	private void StageMove(int _prevstage)
+	private void StageMove(int _prevRoomNo)
   {
-    RoomObject[_prevstage].transform.localPosition = RoomObject[RoomNo].transform.localPosition;
+    RoomObject[_prevRoomNo].transform.localPosition = RoomObject[RoomNo].transform.localPosition;
     RoomObject[RoomNo].transform.localPosition = Vector3.zero;
   }
 
