@@ -324,9 +324,8 @@ public class Character : Singleton<Character> {
         //上げるボタンを押しているか、アイテムを上げるボタンを押しているか、
         //会話状態か、吹き出しウィンドウが有効になっている場合、教会を出す
         //強制有効化して、
-        bool _b = btnManager.GimmicUpFlg | btnManager.GimmicItemUpFlg | 
-            isConverSation | isActiveTextWindow;
-        if(_b) {
+        if(btnManager.GimmicUpFlg | btnManager.GimmicItemUpFlg | 
+            isConverSation | isActiveTextWindow) {
             this.words.SetActive(true);
         }
     }

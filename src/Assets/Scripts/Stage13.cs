@@ -150,7 +150,7 @@ public class Stage13 : GameManager
 		// debug
 		Debug.Log("move now ======== GetQuestItem");
 
-		ItemManager.ItemGet(1,GameTextData.SoundSwitch.ON,global::ItemManager.ScreenUp.OFF);
+		ItemManager.ItemGet(1,GameTextData.SoundSwitch.ON,ItemManager.ScreenUp.OFF);
 		BtnManager.GimmicItemAction("st13questitem",GameTextData.SoundSwitch.ON);
 		ItemManager.EnableItemBoxProtect();
 		BtnManager.afterItemUpCloseAction = StageClear;
@@ -284,7 +284,7 @@ public class Stage13 : GameManager
 			Character.EnabledAdbanceBtn();
 
 			// 話し終わったから報酬ゲット
-			ItemManager.ItemGet(3,GameTextData.SoundSwitch.ON,global::ItemManager.ScreenUp.OFF);
+			ItemManager.ItemGet(3,GameTextData.SoundSwitch.ON,ItemManager.ScreenUp.OFF);
 			BtnManager.GimmicItemAction("st8itemLeaf",GameTextData.SoundSwitch.ON);
 		}
 		else if(serifCount == GetSerifLength(loadingNo))
@@ -345,7 +345,7 @@ public class Stage13 : GameManager
 		// アイテムゲット
 		else if(serifCount == 1)
 		{
-			ItemManager.ItemGet(0,GameTextData.SoundSwitch.ON,global::ItemManager.ScreenUp.On);	
+			ItemManager.ItemGet(0,GameTextData.SoundSwitch.ON,ItemManager.ScreenUp.On);	
 		}
 		else if(serifCount == GetCharaSeirfLength(loadingCharaInfo,loadingNo))
 		{

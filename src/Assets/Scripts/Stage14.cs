@@ -233,7 +233,7 @@ public class Stage14 : GameManager
 		// debug
 		Debug.Log("move now ======== GetQuestItem");
 
-		ItemManager.ItemGet(1,GameTextData.SoundSwitch.ON,global::ItemManager.ScreenUp.OFF);
+		ItemManager.ItemGet(1,GameTextData.SoundSwitch.ON,ItemManager.ScreenUp.OFF);
 		BtnManager.GimmicItemAction("st14questitem",GameTextData.SoundSwitch.ON);
 		ItemManager.EnableItemBoxProtect();
 		BtnManager.afterItemUpCloseAction = StageClear;
@@ -320,7 +320,7 @@ public class Stage14 : GameManager
 			Character.EnabledAdbanceBtn();
 
 			// 話し終わったから報酬ゲット
-			ItemManager.ItemGet(3,GameTextData.SoundSwitch.ON,global::ItemManager.ScreenUp.OFF);
+			ItemManager.ItemGet(3,GameTextData.SoundSwitch.ON,ItemManager.ScreenUp.OFF);
 			BtnManager.GimmicItemAction("st8itemLeaf",GameTextData.SoundSwitch.ON);
 		}
 		else if(serifCount == GetSerifLength(loadingNo))
@@ -353,7 +353,7 @@ public class Stage14 : GameManager
 		}
 		else if(serifCount == 1)
 		{
-			ItemManager.ItemGet(0,GameTextData.SoundSwitch.ON,global::ItemManager.ScreenUp.OFF);
+			ItemManager.ItemGet(0,GameTextData.SoundSwitch.ON,ItemManager.ScreenUp.OFF);
 			BtnManager.GimmicItemAction("st14itemprotectcheese",GameTextData.SoundSwitch.ON);
 		}
 		else if(serifCount == GetCharaSeirfLength(loadingCharaInfo,loadingNo))

@@ -238,7 +238,7 @@ public class Stage15 : GameManager
 	//////////////////
 	void GetQuestItem()
 	{
-		ItemManager.ItemGet(1,GameTextData.SoundSwitch.ON,global::ItemManager.ScreenUp.OFF);
+		ItemManager.ItemGet(1,GameTextData.SoundSwitch.ON,ItemManager.ScreenUp.OFF);
 		StageClear();
 	}
 
@@ -324,7 +324,7 @@ public class Stage15 : GameManager
 			Character.EnabledAdbanceBtn();
 
 			// 話し終わったから報酬ゲット
-			ItemManager.ItemGet(3,GameTextData.SoundSwitch.ON,global::ItemManager.ScreenUp.OFF);
+			ItemManager.ItemGet(3,GameTextData.SoundSwitch.ON,ItemManager.ScreenUp.OFF);
 			BtnManager.GimmicItemAction("st8itemLeaf",GameTextData.SoundSwitch.ON);
 		}
 		else if(serifCount == GetSerifLength(loadingNo))
@@ -358,7 +358,7 @@ public class Stage15 : GameManager
 		}
 		else if(serifCount == 4)
 		{
-			ItemManager.ItemGet(0,GameTextData.SoundSwitch.ON,global::ItemManager.ScreenUp.OFF);
+			ItemManager.ItemGet(0,GameTextData.SoundSwitch.ON,ItemManager.ScreenUp.OFF);
 			BtnManager.GimmicItemAction("st15itemPhone",GameTextData.SoundSwitch.ON);
 		}
 		else if(serifCount == GetCharaSeirfLength(loadingCharaInfo,loadingNo))

@@ -250,13 +250,7 @@ public class ItemManager : Singleton<ItemManager> {
 	// タップしたアイテムの背景オブジェクトを非表示にする
 	private void DisableBgObject() {
 	
-		if(Singleton<GameManager>.Instance != null) {
-			if(Singleton<GameManager>.Instance.tapItemBgObject != null) {
-			}
-			else {
-				return;
-			}
-		} else {
+		if(Singleton<GameManager>.Instance == null || Singleton<GameManager>.Instance.tapItemBgObject == null) {
 			return;
 		}
 

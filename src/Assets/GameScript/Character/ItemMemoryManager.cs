@@ -35,8 +35,7 @@ public class ItemMemoryManager : Singleton<ItemMemoryManager> {
 
 	private bool IsGetChecker(int _no) {
 
-		bool isGet = (PlayerPrefs.GetString("GetKeyItem" + _no, string.Empty) == "true");
-		return isGet;
+		return PlayerPrefs.GetString("GetKeyItem" + _no, string.Empty) == "true";
 
 	}
 

@@ -81,9 +81,7 @@ public class Stage10 :GameManager {
 	
 	void GetTounedGridNo ( Transform _hit ) {
 		AudioController.Play("入力ボタン_テンキー");
-		int _no =
-			int.Parse( _hit.name.Replace("LightGrid",string.Empty) );
-		touchedNo = _no;
+		touchedNo = int.Parse( _hit.name.Replace("LightGrid",string.Empty) );
 		MakeCrossLight();			
 	}
 	

@@ -152,8 +152,7 @@ public class Stage21 : GameManager {
 		void ShowGauge(List<SpriteRenderer> _sprits){
 				Debug.Log(" try show Gauge name is =======  " + _sprits);
 		
-				int visibleCounter = VisibleGaugeCounter (_sprits);
-				int index = visibleCounter;
+				int index = VisibleGaugeCounter (_sprits);
 				if (index >= _sprits.Count)
 						return;
 				_sprits [index].Show ();

@@ -386,8 +386,7 @@ public class GameManager : Singleton<GameManager> {
     protected int countHaveCollection() {
         int num = 0;
         for(int i = 0; i < 5; i++) {
-            bool isGetCollection = this.isGetCollection(i);
-            if(isGetCollection) {
+            if(this.isGetCollection(i)) {
                 num++;
             }
         }
