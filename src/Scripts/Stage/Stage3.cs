@@ -99,7 +99,7 @@ public class Stage3 : GameManager {
 	protected override void MatchTenkey()
 	{
 		base.MatchTenkey();
-		LoadSetCommonCharaSerif(18);
+		LoadSetCommonCharaSerif(CommonCharaSerifPack.Tenkey_Match);
 	}
 
 	//ロザリオを拡大
@@ -192,7 +192,7 @@ public class Stage3 : GameManager {
 	{
 		if (isTenkeyMatch)
 		{
-			LoadSetCommonCharaSerif(18);
+			LoadSetCommonCharaSerif(CommonCharaSerifPack.Tenkey_Match);
 		}
 		else
 		{
@@ -203,7 +203,7 @@ public class Stage3 : GameManager {
 	protected override void GoToBar()
 	{
 		Character.EnableUpSerif (string.Empty);
-		LoadSetCommonCharaSerif(17) ;
+		LoadSetCommonCharaSerif(CommonCharaSerifPack.GoTo_NoBusiness) ;
 	}
 	protected override void GoToCathle()
 	{

@@ -311,7 +311,7 @@ public class Stage4 : GameManager {
 	protected override void GoToBar()
 	{
 		Character.EnableUpSerif (string.Empty);
-		LoadSetCommonCharaSerif(17) ;
+		LoadSetCommonCharaSerif(CommonCharaSerifPack.GoTo_NoBusiness) ;
 	}
 	protected override void GoToCathle()
 	{

@@ -317,7 +317,7 @@ public class Stage5 : GameManager {
 	protected override void GoToBar()
 	{
 		Character.EnableUpSerif (string.Empty);
-		LoadSetCommonCharaSerif(17) ;
+		LoadSetCommonCharaSerif(CommonCharaSerifPack.GoTo_NoBusiness) ;
 	}
 	protected override void GoToCathle()
 	{

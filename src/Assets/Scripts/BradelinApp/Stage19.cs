@@ -165,7 +165,7 @@ namespace BradelinApp{
 				this.converSation();
 			}else{
 				if(isEndWantDragEvent == true){
-					string Kightserif = LoadCharacterSerif(GameTextData.CharaName.王家の騎士,KightCharaSerifPack.Stage19_Hint_Prefix);
+					string Kightserif = LoadCharacterSerif(GameTextData.CharaName.王家の騎士,KightCharaSerifPack.Stage19_Hint);
 					Character.EnableUpSerif(Kightserif);
 					SendCharacterInfo(GameTextData.CharaName.王家の騎士,GameTextData.CharaFaceType.通常);
 				}else if(isEndWantDragEvent == false){

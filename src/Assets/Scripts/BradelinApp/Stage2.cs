@@ -120,7 +120,7 @@ namespace BradelinApp{
 
 		protected override void GoToBar(){
 			this.Character.EnableUpSerif(string.Empty);
-			LoadSetCommonCharaSerif(CommonCharaSerifPack.TownShop_Fortune_Prefix);
+			LoadSetCommonCharaSerif(CommonCharaSerifPack.GoTo_NoBusiness);
 		}
 		protected override void GoToCathle(){
 			GoToBar();

@@ -145,7 +145,7 @@ namespace BradelinApp{
 				SetLoadDataPlace(2,GameTextData.CharaName.村人A);
 				SetConversaion(EventConversation,PassArmorEvent);
 			}else if(isEndWantArmorEvent){
-				string serif = LoadCharacterSerif(GameTextData.CharaName.村人A,VillagerACharaSerifPack.Stage20_Armor_Prefix);
+				string serif = LoadCharacterSerif(GameTextData.CharaName.村人A,VillagerACharaSerifPack.Stage20_Armor);
 				Character.EnableUpSerif(serif);
 				SendCharacterInfo(GameTextData.CharaName.村人A,GameTextData.CharaFaceType.通常);
 			}else if(isEndWantArmorEvent == false){

@@ -91,13 +91,13 @@ public class Stage1 :GameManager {
 	}
 
 	void AnnounsDragStore () {
-		if (BtnManager.RoomNo != 1 ) return;
+		if (BtnManager.RoomNo != (int)EscapeGameData.RoomName.大通り ) return;
 		if ( !announsArrow.animation.isPlaying ) 
 			announsArrow.animation.Play(); 
 	}
 	
 	void ShowUIArrow () {
-		bool _isCheck = BtnManager.RoomNo == 2;
+		bool _isCheck = BtnManager.RoomNo == (int)EscapeGameData.RoomName.自分の部屋;
 		if ( !isEndStart ) return;
 		
 		if ( _isCheck ) {

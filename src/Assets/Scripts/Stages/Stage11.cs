@@ -110,7 +110,7 @@ public class Stage11 :GameManager {
 	void MatchAlphabet () {
 		MatchTenkey();
 		townBox[1].VailCollider();
-		LoadSetCommonCharaSerif (18);
+		LoadSetCommonCharaSerif (CommonCharaSerifPack.Tenkey_Match);
 		Invoke("TenkeyInvail", 0.12f);
 	}
 	
@@ -188,7 +188,7 @@ public class Stage11 :GameManager {
 	
 	protected override void St11TownBoxSerif () {
 		if ( isTenkeyMatch ) {
-			LoadSetCommonCharaSerif (18);
+			LoadSetCommonCharaSerif (CommonCharaSerifPack.Tenkey_Match);
 		} else {
 			base.St11TownBoxSerif ();
 		}

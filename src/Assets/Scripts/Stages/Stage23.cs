@@ -110,7 +110,7 @@ public class Stage23 : GameManager {
 	void MatchWord(){
 		MatchTenkey();
 		MyExtention.VailCollider(toolBox[1]);
-		LoadSetCommonCharaSerif(18);
+		LoadSetCommonCharaSerif(CommonCharaSerifPack.Tenkey_Match);
 		Invoke("WordBtnInvail",0.12f);
 	}
 	void WordBtnInvail(){
@@ -243,7 +243,7 @@ public class Stage23 : GameManager {
 	}
 	protected override void ToolStoreBoxSerif(){
 		if(isTenkeyMatch){
-			LoadSetCommonCharaSerif(18);
+			LoadSetCommonCharaSerif(CommonCharaSerifPack.Tenkey_Match);
 		}else{
 			LoadSetCommonCharaSerif(22);
 		}

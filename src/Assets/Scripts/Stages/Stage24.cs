@@ -220,7 +220,7 @@ public class Stage24 : GameManager {
 		if(isTenkeyMatch){
 			LoadSetCommonCharaSerif(20);
 		}else{
-			LoadSetCommonCharaSerif(21);
+			LoadSetCommonCharaSerif(CommonCharaSerifPack.ToolStore_TapBox);
 		}
 	}
 	protected override void ToolStoreBookSerif(){

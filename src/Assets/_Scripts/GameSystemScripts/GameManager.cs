@@ -563,32 +563,32 @@ public class GameManager : Singleton<GameManager> {
 
     /// <summary> 道具屋へ部屋移動 </summary>
     protected virtual void GoToToolShop() {
-        this.BtnManager.OptionalRroomToMove(this.BtnManager.RoomNo, 4, GameTextData.SoundSwitch.ON);
+        this.BtnManager.OptionalRroomToMove(this.BtnManager.RoomNo, (int)EscapeGameData.RoomName.道具屋, GameTextData.SoundSwitch.ON);
     }
 
     /// <summary> 酒場へ部屋移動 </summary>
     protected virtual void GoToBar() {
-        this.BtnManager.OptionalRroomToMove(this.BtnManager.RoomNo, 3, GameTextData.SoundSwitch.ON);
+        this.BtnManager.OptionalRroomToMove(this.BtnManager.RoomNo, (int)EscapeGameData.RoomName.酒場, GameTextData.SoundSwitch.ON);
     }
 
     /// <summary> ヒーロールームへ部屋移動 </summary>
     protected virtual void GoToHeroRoom() {
-        this.BtnManager.OptionalRroomToMove(this.BtnManager.RoomNo, 2, GameTextData.SoundSwitch.ON);
+        this.BtnManager.OptionalRroomToMove(this.BtnManager.RoomNo, (int)EscapeGameData.RoomName.自分の部屋, GameTextData.SoundSwitch.ON);
     }
 
     /// <summary> ドラッグ宝石屋へ部屋移動 </summary>
     protected virtual void GoToDrugStore() {
-        this.BtnManager.OptionalRroomToMove(this.BtnManager.RoomNo, 5, GameTextData.SoundSwitch.ON);
+        this.BtnManager.OptionalRroomToMove(this.BtnManager.RoomNo, (int)EscapeGameData.RoomName.薬屋, GameTextData.SoundSwitch.ON);
     }
 
     /// <summary> 教会へ部屋移動 </summary>
     protected virtual void GoToChurch() {
-        this.BtnManager.OptionalRroomToMove(this.BtnManager.RoomNo, 7, GameTextData.SoundSwitch.ON);
+        this.BtnManager.OptionalRroomToMove(this.BtnManager.RoomNo, (int)EscapeGameData.RoomName.教会, GameTextData.SoundSwitch.ON);
     }
 
     /// <summary> 王城へ部屋移動 </summary>
     protected virtual void GoToCathle() {
-        this.BtnManager.OptionalRroomToMove(this.BtnManager.RoomNo, 6, GameTextData.SoundSwitch.ON);
+        this.BtnManager.OptionalRroomToMove(this.BtnManager.RoomNo, (int)EscapeGameData.RoomName.城, GameTextData.SoundSwitch.ON);
     }
 
     #region "GestureRecognizerの取得情報"

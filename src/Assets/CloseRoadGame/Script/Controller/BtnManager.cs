@@ -286,13 +286,13 @@ public class BtnManager : Singleton<BtnManager> {
   /// </summary>
   public void OnPressReturnBtn()
   {
-		bool isRoadRoom = RoomNo == 6 | RoomNo == 4 | RoomNo == 3;
+		bool isRoadRoom = RoomNo == (int)EscapeGameData.RoomName.城 | RoomNo == (int)EscapeGameData.RoomName.道具屋 | RoomNo == (int)EscapeGameData.RoomName.酒場;
 		if(isRoadRoom)
 		{
-			OptionalRroomToMove(RoomNo, 0, GameTextData.SoundSwitch.ON);
+			OptionalRroomToMove(RoomNo, (int)EscapeGameData.RoomName.路地裏, GameTextData.SoundSwitch.ON);
 		}
 		else{
-			OptionalRroomToMove(RoomNo, 1, GameTextData.SoundSwitch.ON);
+			OptionalRroomToMove(RoomNo, (int)EscapeGameData.RoomName.大通り, GameTextData.SoundSwitch.ON);
 		}
 	}
 
@@ -301,17 +301,17 @@ public class BtnManager : Singleton<BtnManager> {
 	/// </summary>
   private void MoveRoom(Transform _hit){
     if(_hit.name.Contains("ToolShop"))
-			OptionalRroomToMove(RoomNo, 4, GameTextData.SoundSwitch.ON);//店
+			OptionalRroomToMove(RoomNo, (int)EscapeGameData.RoomName.道具屋, GameTextData.SoundSwitch.ON);//店
     else if(_hit.name.Contains("Bar"))
-			OptionalRroomToMove(RoomNo, 3, GameTextData.SoundSwitch.ON);//酒場
+			OptionalRroomToMove(RoomNo, (int)EscapeGameData.RoomName.酒場, GameTextData.SoundSwitch.ON);//酒場
     else if(_hit.name.Contains("HeroRoom"))
-			OptionalRroomToMove(RoomNo, 2, GameTextData.SoundSwitch.ON);//主人公部屋
+			OptionalRroomToMove(RoomNo, (int)EscapeGameData.RoomName.自分の部屋, GameTextData.SoundSwitch.ON);//主人公部屋
     else if(_hit.name.Contains("DragStore"))
-			OptionalRroomToMove(RoomNo, 5, GameTextData.SoundSwitch.ON);//闇商店
+			OptionalRroomToMove(RoomNo, (int)EscapeGameData.RoomName.薬屋, GameTextData.SoundSwitch.ON);//闇商店
     else if(_hit.name.Contains("Church")) 
-			OptionalRroomToMove(RoomNo, 7, GameTextData.SoundSwitch.ON);//教会
+			OptionalRroomToMove(RoomNo, (int)EscapeGameData.RoomName.教会, GameTextData.SoundSwitch.ON);//教会
     else if(_hit.name.Contains("Castle"))
-			OptionalRroomToMove(RoomNo, 6, GameTextData.SoundSwitch.ON);//城
+			OptionalRroomToMove(RoomNo, (int)EscapeGameData.RoomName.城, GameTextData.SoundSwitch.ON);//城
   }
 
   /// <summary>
