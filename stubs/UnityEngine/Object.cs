@@ -195,7 +195,7 @@ namespace UnityEngine
         public void StopCoroutine(IEnumerator routine) { foreach (var c in coroutines.Where(c => c.routine == routine)) c.done = true; }
         public void StopAllCoroutines() { foreach (var c in coroutines) c.done = true; }
 
-        public void Invoke(string procName, float time) { invokes.Add(new KeyValuePair<string, float>(procName, Time.time + time)); }
+        public void Invoke(string methodName, float time) { invokes.Add(new KeyValuePair<string, float>(methodName, Time.time + time)); }
 
         public static void print(object message) { Debug.Log(message); }
     }

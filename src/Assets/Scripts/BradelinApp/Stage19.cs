@@ -114,7 +114,7 @@ namespace BradelinApp{
 			MatchTenkey();
 			LoadSetCommonCharaSerif(CommonCharaSerifPack.Tenkey_Match);
 
-			Invoke(procName:"WordTenkeyInvail",time:0.12f);
+			Invoke(methodName:"WordTenkeyInvail",time:0.12f);
 		}
 
 		void WordTenkeyInvail(){

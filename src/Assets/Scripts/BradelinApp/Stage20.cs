@@ -91,7 +91,7 @@ namespace BradelinApp{
 			LoadSetCommonCharaSerif(CommonCharaSerifPack.Stage20_Match);
 
 			toolBox[1].VailCollider();
-			Invoke(procName:"WordTenkeyInvail",time:0.12f);
+			Invoke(methodName:"WordTenkeyInvail",time:0.12f);
 		}
 		void WordTenkeyInvail(){
 			for(int i = 0 ; i < wordBtn.Count ; i++){
