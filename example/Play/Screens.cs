@@ -72,7 +72,7 @@ public static class Screens
         Set(select, "enableSprite", new Sprite("セレクト_ステージ_有効"));
         var stages = Enumerable.Range(1, 25).Select(n => Button("st" + n, root.transform, 0.8f + 1.2f * ((n - 1) % 5), 8.0f - 1.2f * ((n - 1) / 5), -1, select, "MoveScene")).ToArray();
         Set(select, "stSprite", stages);
-        OlderParts.StageSelect(root.transform, stages);
+        SeceneChangeParts.StageSelect(root.transform, stages);
         Set(select, "clearMark", stages.Select(s => Widget<UI2DSprite>("ClearMark" + s.name.Substring(2), s.transform, 0.3f, 0.3f, -0.1f, active: false)).ToArray());
         Set(select, "oneNo", stages.Select(s => Widget<UISprite>("oneNo" + s.name.Substring(2), s.transform, 0, 0, -0.1f)).ToArray());
         Set(select, "twoNo", stages.Select(s => Widget<UISprite>("twoNo" + s.name.Substring(2), s.transform, 0, 0, -0.1f)).ToArray());

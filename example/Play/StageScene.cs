@@ -23,7 +23,7 @@ public class StageScene
     {
         var s = new StageScene();
         s.Shared(number);
-        OlderParts.Stage(s, number);
+        SeceneChangeParts.Stage(s, number);
         var block = typeof(StageBlocks).GetMethod("St" + number, BindingFlags.Static | BindingFlags.Public);
         if (block != null) block.Invoke(null, new object[] { s });
     }

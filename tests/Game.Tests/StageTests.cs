@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -11,5 +12,12 @@ public class StageTests
         Assert.False(Play.Find<BoxCollider>("GoToDragStore").enabled);
         Play.Then("tap BtnActionSelect", "tap BtnHero", "tap BtnSelectClose", "tap ivy0", "wait 1", "tap GoToDragStore", "wait 3");
         Play.AssertCleared(1);
+    }
+
+    [Fact]
+    public void GameManager_AResumeAfterAPauseAsksForItsAd()
+    {
+        var printed = Play.Run("st1", "resume", "pause", "resume", "resume");
+        Assert.Single(printed.Split("[ad] GoodAdShow").Skip(1));
     }
 }

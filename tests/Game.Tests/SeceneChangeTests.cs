@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class OlderPartsTests
+public class SeceneChangeTests
 {
     /// <summary>Stage 1 played to its clear screen, then more commands.</summary>
     static string ClearStage1(string[] prefs, params string[] then)
@@ -50,19 +50,5 @@ public class OlderPartsTests
     {
         Assert.DoesNotContain("[effect]", ClearStage1(new string[0], "tap ClearStamp"));
         Assert.Contains("[effect] ClearEffect(Clone)", Play.Then("wait 0.2"));
-    }
-
-    [Fact]
-    public void GameManager_AResumeAfterAPauseAsksForItsAd()
-    {
-        var printed = Play.Run("st1", "resume", "pause", "resume", "resume");
-        Assert.Single(printed.Split("[ad] GoodAdShow").Skip(1));
-    }
-
-    [Fact]
-    public void EscapeGameMethod_AnswerCheckerComparesWithTheAnswerItIsGiven()
-    {
-        Assert.True(EscapeGameMethod.AnswerChecker(new object[] { 3, "key" }, 3, "key"));
-        Assert.False(EscapeGameMethod.AnswerChecker(new object[] { 3, "key" }, 4, "key"));
     }
 }

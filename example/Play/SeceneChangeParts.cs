@@ -1,10 +1,10 @@
-// The engine's part: the older parts that no level held — SeceneChange with the SoundManager it plays its
-// sound through, the clear-effect Button and AddEventDelegate — where their code reads its objects.
+// The engine's part: SeceneChange with the SoundManager it plays its sound through, the clear-effect Button
+// and AddEventDelegate, where their code reads its objects.
 using System;
 using UnityEngine;
 using static Scene;
 
-public static class OlderParts
+public static class SeceneChangeParts
 {
     /// <summary>A stage level: the SoundManager with the one sound SeceneChange plays ("Btn"); SeceneChange, finding its
     /// tk2d fade on FadeAnime, with its coroutines on buttons of the clear screen (SeceneSelectNext asks for the next
