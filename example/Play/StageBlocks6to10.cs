@@ -79,11 +79,11 @@ public static partial class StageBlocks
         Set(s.Stage, "clockPin", Enumerable.Range(0, 3).Select(i => Thing<SpriteRenderer>("ClockPin" + i, clock, false)).ToArray());
         Set(s.Stage, "clockPinBtn", Enumerable.Range(0, 3).Select(i => Thing<SpriteRenderer>("ClockPinBtn" + i, clock)).ToArray());
         Set(s.Stage, "answer", new[] { 3, 6, 9 });
-        foreach (var (no, item, tap) in new[] { (0, "st8itemHnadLens", "ItemHandLens"), (1, "st8itemCloth", "ItemCloth"), (2, "st8itemKey", "ItemKey"), (3, "st8itemLeaf", null) })
+        foreach (var (no, spriteName, item) in new[] { (0, "st8itemHnadLens", "ItemHandLens"), (1, "st8itemCloth", "ItemCloth"), (2, "st8itemKey", "ItemKey"), (3, "st8itemLeaf", null) })
         {
-            var view = s.ItemUp(item);
-            s.ItemSprite(no, item, view);
-            if (tap != null) Thing<SpriteRenderer>(tap, view);
+            var view = s.ItemUp(spriteName);
+            s.ItemSprite(no, spriteName, view);
+            if (item != null) Thing<SpriteRenderer>(item, view);
         }
         s.ItemUp("st8clothClock");
     }
@@ -114,9 +114,9 @@ public static partial class StageBlocks
         Set(s.Stage, "gaugeBtns", Enumerable.Range(0, 4).Select(i => OnGauge("GaugeBase" + i, true)).ToArray());
         for (int i = 0; i < 4; i++)
         {
-            var marksLit = Enumerable.Range(0, 4).Select(j => OnGauge("Gauge" + i + "_" + j, false)).ToArray();
-            foreach (var mark in marksLit) mark.Hide();
-            Set(s.Stage, "gauge" + i, marksLit);
+            var marks = Enumerable.Range(0, 4).Select(j => OnGauge("Gauge" + i + "_" + j, false)).ToArray();
+            foreach (var mark in marks) mark.Hide();
+            Set(s.Stage, "gauge" + i, marks);
         }
         Set(s.Stage, "answer", new[] { 2, 4, 1, 3 });
         Set(s.Stage, "itemLeaf", Thing<SpriteRenderer>("st9itemLeafssitem", view, true, false));

@@ -47,7 +47,6 @@ namespace UnityEngine
         static void Wake(Component c)
         {
             if (c.destroyed || !(c is MonoBehaviour)) return;
-            c.gameObject.awoken = true;
             if (awoken.Add(c)) Send(c, "Awake");
             if (!c.destroyed && ((Behaviour)c).enabled && c.gameObject.activeInHierarchy) Send(c, "OnEnable");
         }

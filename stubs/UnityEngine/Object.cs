@@ -48,7 +48,7 @@ namespace UnityEngine
     public sealed class GameObject : Object
     {
         internal readonly List<Component> components = new List<Component>();
-        internal bool active = true, keptOnLoad, awoken;
+        internal bool active = true, keptOnLoad;
         public string tag = "Untagged";
 
         public GameObject(string name)
