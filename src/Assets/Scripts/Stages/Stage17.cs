@@ -405,7 +405,6 @@ public class Stage17 : GameManager
         commonCorotine = MyEffect.AlphaFade(bgCharacter[1], 1f, 255f, () => 
         {
             BtnManager.DisableDefece();
-            return;
         });
         StartCoroutine(commonCorotine);
     }
