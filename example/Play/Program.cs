@@ -157,8 +157,7 @@ public static class Game
         Func<int, float> number = i => float.Parse(words[i], CultureInfo.InvariantCulture);
         int numbers = words[0] == "drag" || words[0] == "tilt" ? 2 : words[0] == "wait" ? 1 : 0;
         int needed = numbers + (words[0] == "drag" || words[0] == "tap" ? 2 : 1);
-        float parsed;
-        if (words.Length < needed || words.Skip(needed - numbers).Take(numbers).Any(w => !float.TryParse(w, NumberStyles.Float, CultureInfo.InvariantCulture, out parsed))) words[0] = "?";
+        if (words.Length < needed || words.Skip(needed - numbers).Take(numbers).Any(w => !float.TryParse(w, NumberStyles.Float, CultureInfo.InvariantCulture, out _))) words[0] = "?";
         switch (words[0])
         {
             case "tap": Tap(words[1]); break;
